@@ -129,10 +129,10 @@ public class Deck {
 	public void Init(int deckId, List<int> userCardIdList){
 		Clear();
 
-		int index = 1;
+		int index = 0;
 		foreach(int card_id in userCardIdList){
-			// Index starts at 1. Indexes 1 to 8 map to set 1; from index 9, set_id is 2, which
-			// SetCardId rejects while PLAYER_DECK_SET_MAX is 1.
+			// Indexes 0 to 8 map to set 1; from index 9, set_id is 2, which SetCardId rejects while
+			// PLAYER_DECK_SET_MAX is 1.
 			int set_id = index/(DECK_ROW_MAX*DECK_COL_MAX) + 1;
 			int col_pos = index%(DECK_ROW_MAX*DECK_COL_MAX)%DECK_COL_MAX + 1;
 			int row_pos = index%(DECK_ROW_MAX*DECK_COL_MAX)/DECK_COL_MAX + 1;

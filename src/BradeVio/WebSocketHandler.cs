@@ -356,9 +356,7 @@ namespace BradeVio
                             break;
 
                         case ServerApi.ResReady:            // 準備完了応答
-                            // ResReady goes through ProcResSend, so an error status is only logged
-                            // and does not disconnect.
-                            this.ProcResSend(jsonData2, apiStatus);
+                            this.ProcResReady(jsonData2, apiStatus);
                             break;
 
                         case ServerApi.Send:                // 情報取得

@@ -404,7 +404,7 @@ namespace MeldeFen
         {
             // Destroy only takes effect at the end of the frame. New rows created in the same
             // frame are still placed under the grid as normal.
-            GameObject[] chids = Util.GetAllChild(grid.gameObject);
+            List<GameObject> chids = Util.GetAllChild(grid.gameObject);
             foreach (var child in chids)
             {
                 GameObject.DestroyObject(child);
@@ -760,7 +760,7 @@ namespace MeldeFen
             dialog.messageText = text;
             dialog.SetButtonText(button);
             // The dialog object is destroyed only after the player picks a button.
-            while (dialog.selectedButton == DialogPanel1.EventButton.NONE)
+            while (dialog.selectedButton == DialogPanel1.SELECT_BUTTON.None)
             {
                 yield return 0;
             }
