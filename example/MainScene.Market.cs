@@ -16,6 +16,7 @@ namespace Example
         static partial void BuildMarket(GameObject uiRoot2D, GameObject mainObject)
         {
             SceneBuilder.Node(uiRoot2D, "Anchor(Menu)");
+            main.SetButtonMessage(SceneBuilder.Node(uiRoot2D, "Panel(Top)/Button_Market"), "OnButtonMarket", mainObject);
             foreach (string entry in SideMenu)
             {
                 string[] pair = entry.Split(':');

@@ -37,7 +37,7 @@ namespace Example
 
             GameObject title = SceneBuilder.Node(ui, "Camera/Anchor_Title02");
             GameObject movie = SceneBuilder.Node(title, "Movie");
-            SceneBuilder.Add<UILabel>(movie, "Logo").text = "SOLLAVO";
+            SceneBuilder.Add<UILabel>(movie, "Logo").text = "(logo)";
             SceneBuilder.Add<UILabel>(movie, "Opening").text = "(opening movie)";
             SceneBuilder.Node(movie, "Opening").SetActive(false);
             GameObject mainTitle = SceneBuilder.Node(title, "PanelTitleEnd/MainTitle");

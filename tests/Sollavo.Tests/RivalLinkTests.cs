@@ -28,7 +28,7 @@ namespace Sollavo.Tests
         public RivalLinkTests()
         {
             EngineLoop.Reset();
-            int port = FreePort();
+            int port = MainScene.FreePort();
             server = Server.Start(port);
             url = "ws://127.0.0.1:" + port + "/socket";
             owner = server.CreateUser("owner");
@@ -75,7 +75,7 @@ namespace Sollavo.Tests
         {
             UserData.userData.info.user_id = rival.user_id;
             WebSocketHandler nowhere = new GameObject("nowhere").AddComponent<WebSocketHandler>();
-            Assert.False(nowhere.Connect("ws://127.0.0.1:" + FreePort() + "/socket", owner.user_id, "rival", "key"));
+            Assert.False(nowhere.Connect("ws://127.0.0.1:" + MainScene.FreePort() + "/socket", owner.user_id, "rival", "key"));
             Assert.False(nowhere.Useable());
 
             WaitFor(Enter(rival), State.Disconnected);      // NotFoundRoom: no room yet
@@ -149,7 +149,7 @@ namespace Sollavo.Tests
         /// <summary>A peer in the relay's place that answers the entry with the given frames.</summary>
         private string ScriptedRelay(params string[] frames)
         {
-            int port = FreePort();
+            int port = MainScene.FreePort();
             scripted = new HttpListener();
             scripted.Prefixes.Add("http://127.0.0.1:" + port + "/");
             scripted.Start();
@@ -163,15 +163,6 @@ namespace Sollavo.Tests
                 }
             });
             return "ws://127.0.0.1:" + port + "/";
-        }
-
-        private static int FreePort()
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
         }
     }
 }
