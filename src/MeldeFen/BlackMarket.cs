@@ -159,6 +159,8 @@ namespace MeldeFen
             main.SetButtonMessage(Util.Find(tabItem, "Button_Best", true), "OnButtonBest", this.gameObject);
             //  Limit
             main.SetButtonMessage(Util.Find(tabItem, "Button_Limit", true), "OnButtonLimit", this.gameObject);
+            //  Unions
+            main.SetButtonMessage(Util.Find(tabItem, "Button_Unions", true), "OnButtonUnions", this.gameObject);
             //  刷新按钮
             main.SetButtonMessage(Util.Find(parentObj, "Panel(Market)/ButtonRefresh", true), "OnButtonRefresh", this.gameObject);
 
@@ -375,7 +377,7 @@ namespace MeldeFen
             UnityEngine.Object.DestroyObject(Dp);
         }
 
-        void ShowBuyItemDialog(int price, string name)
+        public void ShowBuyItemDialog(int price, string name)
         {
             GameObject obj = Util.Find(parentObj, "BuyItemDialog", true);
             main.SetLabelText("Message/name", name, obj);

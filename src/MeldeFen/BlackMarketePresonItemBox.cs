@@ -4,17 +4,18 @@ namespace MeldeFen
 {
     /// <summary>
     /// A row of the market list (prefab "Prefab/Market/marketItem" with labels name, num and gemNum). A tap on the
-    /// row fills the buy dialog with the goods' name and price and shows it; its Cancel button closes it.
+    /// row opens the market's buy dialog with the goods' name and price.
     /// </summary>
     public class BlackMarketePresonItemBox : MonoBehaviour
     {
         private BlackMarketPresonItemInfo itemInfo;
-        private GameObject buyDialog;
 
+        /// <summary>
+        /// The buy dialog is the market's own: the tap opens it through BlackMarket.ShowBuyItemDialog.
+        /// </summary>
         public void SetItemInfo(BlackMarketPresonItemInfo info, GameObject buyItemDialog)
         {
             itemInfo = info;
-            buyDialog = buyItemDialog;
         }
 
         public void SetParam()
@@ -27,15 +28,7 @@ namespace MeldeFen
 
         void OnButtonItem()
         {
-            main.SetLabelText("Message/name", itemInfo.goods_name, buyDialog);
-            main.SetLabelText("Message/gemNum", itemInfo.goods_price.ToString(), buyDialog);
-            main.SetButtonMessage(Util.Find(buyDialog, "Button_B/Background", true), "OnButtonCancel", gameObject);
-            buyDialog.SetActive(true);
-        }
-
-        void OnButtonCancel()
-        {
-            buyDialog.SetActive(false);
+            FindObjectOfType<BlackMarket>().ShowBuyItemDialog(itemInfo.goods_price, itemInfo.goods_name);
         }
     }
 }

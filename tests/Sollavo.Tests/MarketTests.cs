@@ -82,8 +82,7 @@ namespace Sollavo.Tests
 
             Host.Tap(M + "TabItems/Button_Limit");
             Assert.Equal(new[] { "item:0:101:Gold card pack:300", "item:1:102:Silver card pack:120" }, Rows().Select(r => r.name));
-            GameObject.Find("MainRoot/MainObject/BlackMarket").SendMessage("OnButtonUnions");
-            Host.Settle();
+            Host.Tap(M + "TabItems/Button_Unions");
             Assert.Empty(Rows());
 
             Host.Tap("MainRoot/UI Root (2D)/Panel(Menu00Menu)/Button3_Team");
