@@ -105,11 +105,6 @@ namespace Example
             return GameObject.Find(path) != null;
         }
 
-        public static void Snapshot()
-        {
-            Capture(out _lastLabels, out _lastShown, out _lastGui);
-        }
-
         /// <summary>
         /// What changed since the last snapshot: "label path: text" for shown labels that changed or
         /// appeared, "shown path" / "hidden path" for the topmost objects that changed, "gui text".

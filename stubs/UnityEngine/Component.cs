@@ -198,11 +198,6 @@ namespace UnityEngine
         {
             return EngineLoop.StartCoroutine(this, routine);
         }
-
-        public void StopAllCoroutines()
-        {
-            EngineLoop.StopCoroutines(this);
-        }
     }
 
     public class Animation : Behaviour

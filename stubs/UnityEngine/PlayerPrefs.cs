@@ -47,12 +47,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            int value;
-            return ints.TryGetValue(key, out value) ? value : defaultValue;
-        }
-
         public static void SetInt(string key, int value)
         {
             strings.Remove(key);
