@@ -6,7 +6,7 @@ namespace MeldeFen
 {
     /// <summary>
     /// This is the response body for the daily list and for its refresh. A code of 0 means success.
-    /// refresh_count is the number of refreshes already used.
+    /// refresh_count is the number of refreshes left today.
     /// </summary>
     public class BlackMarketePresonItem : JsonData
     {
