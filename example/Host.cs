@@ -55,7 +55,7 @@ namespace Example
             int quiet = 0;
             for (int i = 0; i < 3000 && quiet < QuietFrames; i++)
             {
-                bool busy = WWW.InFlight > 0 || Net.InFlight > 0;
+                bool busy = WWW.InFlight > 0;
                 if (busy)
                 {
                     Thread.Sleep(2);

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Threading.Tasks;
+using UnityEngine;
 
 /// <summary>
 /// The game's master data, loaded from the server as one document and kept in tables by id.
@@ -110,7 +110,7 @@ public class MasterDB
     public static Dictionary<string, string> table_message_gacha = new Dictionary<string, string>();
     public static Dictionary<string, string> table_message_button = new Dictionary<string, string>();
 
-    private static Task<string> _Loading;
+    private static WWW _Loading;
     private static bool _Loaded;
 
     /// <summary>
@@ -130,22 +130,19 @@ public class MasterDB
     /// </summary>
     public static IEnumerator coWaitLoadEnd()
     {
-        while (_Loading != null && !_Loading.IsCompleted)
-        {
-            yield return 0;
-        }
-        if (_Loading == null)
+        WWW loading = _Loading;
+        if (loading == null)
         {
             yield break;
         }
-        string json = _Loading.Result;
+        yield return loading;
         _Loading = null;
-        if (json == null)
+        if (loading.error != null)
         {
-            DebugTool.LogError("master data not loaded");
+            DebugTool.LogError("master data not loaded: " + loading.error);
             yield break;
         }
-        Load(JsonUtil.ToObject<MasterData>(json));
+        Load(JsonUtil.ToObject<MasterData>(loading.text));
     }
 
     public static void DeleteLoadData()

@@ -1,10 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Net.Http;
 using System.Text;
-using System.Threading;
-using System.Threading.Tasks;
 using LitJson;
 using UnityEngine;
 
@@ -24,15 +21,14 @@ public class WebUtil : MonoBehaviour
         public int code;
     }
 
-    private static readonly HttpClient _Client = new HttpClient();
-    private static Task<string> _Request;
+    private static WWW _Request;
     private static WebUtil _Instance;
 
     /// <summary>
-    /// Posts the login id and the given key/value pairs as JSON to the server's api; the task gives the answer's
-    /// body, or null when the server could not be reached.
+    /// Posts the login id and the given key/value pairs as JSON to the server's api and returns the WWW that
+    /// carries the answer.
     /// </summary>
-    public static async Task<string> Send(string api, params object[] keyValues)
+    public static WWW Send(string api, params object[] keyValues)
     {
         Dictionary<string, object> body = new Dictionary<string, object>();
         body["login_id"] = getLoginId();
@@ -40,22 +36,7 @@ public class WebUtil : MonoBehaviour
         {
             body[(string)keyValues[i]] = keyValues[i + 1];
         }
-        Interlocked.Increment(ref Net.InFlight);
-        try
-        {
-            StringContent content = new StringContent(JsonMapper.ToJson(body), Encoding.UTF8, "application/json");
-            HttpResponseMessage res = await _Client.PostAsync(GameSetting.ServerUrl + api, content);
-            return await res.Content.ReadAsStringAsync();
-        }
-        catch (HttpRequestException e)
-        {
-            DebugTool.LogError(api + ": " + e.Message);
-            return null;
-        }
-        finally
-        {
-            Interlocked.Decrement(ref Net.InFlight);
-        }
+        return new WWW(GameSetting.ServerUrl + api, Encoding.UTF8.GetBytes(JsonMapper.ToJson(body)));
     }
 
     /// <summary>
@@ -71,7 +52,7 @@ public class WebUtil : MonoBehaviour
     /// </summary>
     public static bool WaitCheck(bool showWaitPanel)
     {
-        if (_Request != null && !_Request.IsCompleted)
+        if (_Request != null && !_Request.isDone)
         {
             if (showWaitPanel)
             {
@@ -87,13 +68,14 @@ public class WebUtil : MonoBehaviour
     /// </summary>
     public static int ResponseData(Func<string, int> parser)
     {
-        string json = _Request.Result;
+        WWW www = _Request;
         _Request = null;
-        if (json == null)
+        if (www.error != null)
         {
+            DebugTool.LogError(www.error);
             return ERROR_COMMUNICATION;
         }
-        return parser(json);
+        return parser(www.text);
     }
 
     /// <summary>

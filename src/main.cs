@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Threading.Tasks;
 using UnityEngine;
 
 /// <summary>
@@ -136,11 +135,7 @@ public class main : MonoBehaviour
     /// </summary>
     public IEnumerator startStateConstant(int state)
     {
-        Task<string> request = WebUtil.Send("user/state", "state", state);
-        while (!request.IsCompleted)
-        {
-            yield return 0;
-        }
+        yield return WebUtil.Send("user/state", "state", state);
     }
 
     /// <summary>

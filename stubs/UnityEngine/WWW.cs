@@ -1,5 +1,5 @@
 // Stand-in for the engine (Unity); this is not the engine. WWW does a real HTTP GET (or POST)
-// with HttpClient; Net counts the game's own requests in flight so the host can wait for them.
+// with HttpClient; InFlight counts the requests in flight so the host can wait for them.
 using System;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -9,12 +9,6 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public static class Net
-    {
-        /// <summary>The game's web client adds one per request in flight and takes it off at the end.</summary>
-        public static int InFlight;
-    }
-
     public class WWW
     {
         private static readonly HttpClient http = new HttpClient();
@@ -72,11 +66,6 @@ namespace UnityEngine
         public string error
         {
             get { return _isDone ? _error : null; }
-        }
-
-        public byte[] bytes
-        {
-            get { return _bytes; }
         }
 
         public string text
