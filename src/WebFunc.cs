@@ -33,5 +33,5 @@ public static class WebFunc
     public static void MaintenanceAgainA(string url, string param) { WebUtil.Request(url, "param", param); }
     public static void UserStep(int step) { WebUtil.Request("user/step", "step", step); }
     public static void GachaList(bool tutorial) { WebUtil.Request("gacha/list", "tutorial", tutorial); }
-    public static void GachaDraw(int gacha_stand_id, int gacha_id, int gacha_round) { WebUtil.Request("gacha/draw", "gacha_stand_id", gacha_stand_id, "gacha_id", gacha_id, "gacha_round", gacha_round); }
+    public static void GachaDraw(int gacha_stand_id, int gacha_id, int gacha_round, int paymentType, long paymentValue, int paymentAmount, int gachaChallengeStatus) { WebUtil.Request("gacha/draw", "gacha_stand_id", gacha_stand_id, "gacha_id", gacha_id, "gacha_round", gacha_round, "paymentType", paymentType, "paymentValue", paymentValue, "paymentAmount", paymentAmount, "gachaChallengeStatus", gachaChallengeStatus); }
 }

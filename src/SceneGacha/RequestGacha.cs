@@ -30,9 +30,9 @@ namespace SceneGacha
             return res.code;
         }
 
-        public void RequestGachaDraw(int gachaStandId, int gachaId, int gachaRound)
+        public void RequestGachaDraw(int gachaStandId, int gachaId, int gachaRound, int paymentType, long paymentValue, int paymentAmount, int gachaChallengeStatus)
         {
-            WebFunc.GachaDraw(gachaStandId, gachaId, gachaRound);
+            WebFunc.GachaDraw(gachaStandId, gachaId, gachaRound, paymentType, paymentValue, paymentAmount, gachaChallengeStatus);
         }
 
         public int ResponseGachaDraw(string json)

@@ -3,8 +3,8 @@ using System.Collections;
 namespace SceneGacha
 {
     /// <summary>
-    /// The buy task: draws the draw that GachaMain set on the server, reloads the user's data (balance and cards
-    /// follow), then goes to the result. A refused draw shows the error and goes back to the menu.
+    /// The buy task: sends the draw and the payment that GachaMain set to the server, reloads the user's data
+    /// (balance and cards follow), then goes to the result. A refused draw shows the error and goes back to the menu.
     /// </summary>
     public class TaskGachaBuy : Task
     {
@@ -29,7 +29,7 @@ namespace SceneGacha
 
         private IEnumerator coBuy()
         {
-            requestGacha.RequestGachaDraw(gachaStandId, gachaId, gachaRound);
+            requestGacha.RequestGachaDraw(gachaStandId, gachaId, gachaRound, paymentType, paymentValue, paymentAmount, gachaChallengeStatus);
             while (WebUtil.WaitCheck(true))
             {
                 yield return 0;

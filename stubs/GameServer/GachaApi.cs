@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the gacha stands and draws (not the real service; the stands below are made up).
-// A draw takes its price from the user's gems, friend points or marathon coins and adds the drawn cards (master cards
-// 1-4 in turn). The challenge draw first holds its cards (status 1) until they are bought (status 2).
+// A draw charges the payment that the client sent (one of that gacha's) from the user's gems, friend points or marathon
+// coins and adds the drawn cards (master cards 1-4 in turn). The challenge step is the status that the client sent:
+// 0 starts it and holds its cards (status 1), 1 buys the held cards (status 2).
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
@@ -40,6 +41,7 @@ namespace GameServer
         public const int ErrorGachaShortage = 5001;
         public const int ErrorGachaSoldOut = 5002;
         public const int ErrorGachaChallenge = 5003;
+        public const int ErrorGachaPayment = 5004;
         private const int PayCurrency = 2, PayChallenge = 4;
         private const int Gem = 1, FriendPoint = 3, MarathonCoin = 7001;
 
@@ -110,18 +112,22 @@ namespace GameServer
             ServerGacha g = System.Array.Find(Gachas, x => x.gachaId == (int)req["gacha_id"]);
             if (g == null) return Error(404);
             if (StockLeft(user, g) <= 0) return Error(ErrorGachaSoldOut);
+            int paymentType = (int)req["paymentType"], paymentValue = (int)req["paymentValue"], paymentAmount = (int)req["paymentAmount"];
+            if (paymentType != g.paymentType || paymentValue != g.paymentValue || paymentAmount != g.paymentAmount) return Error(ErrorGachaPayment);
+            int status = (int)req["gachaChallengeStatus"];
             List<int> got = new List<int>();
-            if (g.paymentType == PayChallenge && user.challengeStatus == 0)
+            if (paymentType == PayChallenge && status == 0)
             {
+                if (user.challengeStatus != 0) return Error(ErrorGachaChallenge);
                 // A started challenge holds its cards; they are the user's once bought.
                 for (int i = 0; i < g.round; i++) user.challengeCards.Add(1 + (user.cards.Count + i) % 4);
                 got.AddRange(user.challengeCards);
                 user.challengeStatus = 1;
             }
-            else if (g.paymentType == PayChallenge)
+            else if (paymentType == PayChallenge)
             {
-                if (user.challengeStatus != 1) return Error(ErrorGachaChallenge);
-                if (!Pay(user, g.paymentValue, g.paymentAmount)) return Error(ErrorGachaShortage);
+                if (status != 1 || user.challengeStatus != 1) return Error(ErrorGachaChallenge);
+                if (!Pay(user, paymentValue, paymentAmount)) return Error(ErrorGachaShortage);
                 foreach (int cardId in user.challengeCards) got.Add(user.AddCard(cardId).card_id);
                 user.challengeCards.Clear();
                 user.challengeStatus = 2;
@@ -129,7 +135,7 @@ namespace GameServer
             else
             {
                 int round = (int)req["gacha_round"];
-                if (!Pay(user, g.paymentValue, g.roundMin == g.roundMax ? g.paymentAmount : g.paymentAmount * round)) return Error(ErrorGachaShortage);
+                if (!Pay(user, paymentValue, g.roundMin == g.roundMax ? paymentAmount : paymentAmount * round)) return Error(ErrorGachaShortage);
                 for (int i = 0; i < round; i++) got.Add(user.AddCard(1 + user.cards.Count % 4).card_id);
             }
             JsonArray cards = new JsonArray();
