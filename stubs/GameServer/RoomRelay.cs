@@ -79,9 +79,6 @@ namespace GameServer
                 case 2: // ClientApi.Send
                     RelayMessage(member, (string)req["msg"]);
                     break;
-                case 3: // ClientApi.Ready
-                    Push(member, "ResReady", RoomStatus.Ok, new JsonObject());
-                    break;
             }
         }
 

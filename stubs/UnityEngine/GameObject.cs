@@ -92,38 +92,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            T[] all = GetComponentsInChildren<T>(false);
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            List<T> found = new List<T>();
-            Collect(this, includeInactive, found);
-            return found.ToArray();
-        }
-
-        private static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
-        {
-            if (!includeInactive && !go.activeInHierarchy)
-            {
-                return;
-            }
-            foreach (Component c in go.components)
-            {
-                if (c is T t)
-                {
-                    found.Add(t);
-                }
-            }
-            foreach (Transform child in go.transform.children)
-            {
-                Collect(child.gameObject, includeInactive, found);
-            }
-        }
-
         public void SendMessage(string methodName)
         {
             SendMessage(methodName, null);

@@ -69,32 +69,9 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public int width { get; internal set; }
-        public int height { get; internal set; }
     }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-
-        // The size is read from a PNG header when there is one.
-        internal static Texture2D FromBytes(byte[] bytes)
-        {
-            bool png = bytes.Length >= 24 && bytes[0] == 0x89 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G';
-            if (!png)
-            {
-                return new Texture2D(0, 0);
-            }
-            return new Texture2D(BigEndian(bytes, 16), BigEndian(bytes, 20));
-        }
-
-        private static int BigEndian(byte[] b, int i)
-        {
-            return (b[i] << 24) | (b[i + 1] << 16) | (b[i + 2] << 8) | b[i + 3];
-        }
     }
 }

@@ -65,7 +65,6 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get { return 640; } }
         public static int height { get { return 960; } }
         public static int sleepTimeout { get; set; }
     }
@@ -182,10 +181,6 @@ namespace UnityEngine
             lock (Lines)
             {
                 Lines.Add(line);
-            }
-            if (Environment.GetEnvironmentVariable("SOLLAVO_DEBUG") == "1")
-            {
-                Console.Error.WriteLine(line);
             }
         }
     }

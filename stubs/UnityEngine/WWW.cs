@@ -75,7 +75,7 @@ namespace UnityEngine
 
         public Texture2D texture
         {
-            get { return Texture2D.FromBytes(_bytes); }
+            get { return new Texture2D(); }
         }
     }
 }

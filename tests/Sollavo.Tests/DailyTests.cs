@@ -87,7 +87,7 @@ namespace Sollavo.Tests
             m.ShowDailyTask();
             Host.Settle();
             Assert.True(main.ErrorDialogState);
-            Assert.Equal(WebFunc.GetError(302), Host.Label("Panel(Menu99Dialog1)/message"));
+            Assert.Equal("This user is not registered.", Host.Label("Panel(Menu99Dialog1)/message"));
             Assert.True(Host.Shown(Rows + "1001"));
             Host.Tap("Panel(Menu99Dialog1)/Button_Back");
             Assert.False(main.ErrorDialogState);

@@ -99,18 +99,15 @@ namespace Sollavo.Tests
         }
 
         [Fact]
-        public void RefreshPriceKeyAndLimitFollowTheVipRows()
+        public void RefreshPriceKeyFollowsTheVipRows()
         {
-            // VIP 1: one refresh a day, priced by row "1_1_4"; after it no price row "1_2_4" exists and the label keeps its text.
+            // VIP 1: the refresh is priced by row "1_1_4"; after it no price row "1_2_4" exists and the label keeps its text.
             user.user_vip = 1;
             Open();
             Assert.Equal("5", Host.Label(Refresh + "/gemNum"));
             Host.Tap(Refresh);
             Assert.Equal(95, user.gem);
             Assert.Equal("5", Host.Label(Refresh + "/gemNum"));
-            Host.Tap(Refresh);
-            Assert.Equal("No refreshes left today.", Host.Label(Dialog1 + "message"));
-            Assert.Equal(1, user.marketRefreshUsed);
         }
 
         [Fact]

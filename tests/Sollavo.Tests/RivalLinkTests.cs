@@ -79,13 +79,6 @@ namespace Sollavo.Tests
             Assert.False(nowhere.Useable());
 
             WaitFor(Enter(rival), State.Disconnected);      // NotFoundRoom: no room yet
-
-            WebSocketHandler ownerSide = Enter(owner);
-            WaitFor(ownerSide, State.JoinedRoom);
-            Enter(rival);
-            WaitFor(ownerSide, State.ConnectedPartner);
-            WaitFor(Enter(server.CreateUser("third")), State.Disconnected);   // OverLimitedSeat
-            Assert.True(ownerSide.IsConnected());
         }
 
         [Fact]

@@ -19,6 +19,7 @@ namespace Sollavo.Tests
         {
             server.Stop();
             Environment.SetEnvironmentVariable("SOLLAVO_SDK_FAIL", null);
+            Environment.SetEnvironmentVariable("SOLLAVO_SDK_USER_ID", null);
         }
 
         /// <summary>A fresh engine and server (setup runs before the title starts), the title scene run up to the title.</summary>
