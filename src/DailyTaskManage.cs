@@ -51,9 +51,9 @@ public class DailyTaskManage : MonoBehaviour
     }
 
     //每日任务
-    public static Dictionary<int, DailyTaskData> dailyTaskData;
+    public static Dictionary<int, DailyTaskData> dailyTaskData = new Dictionary<int, DailyTaskData>();
     //宝箱
-    public static Dictionary<int, DailyTreasure> dailyTreasure;
+    public static Dictionary<int, DailyTreasure> dailyTreasure = new Dictionary<int, DailyTreasure>();
 
     public static int activePoint;
     public static int TaskNum;

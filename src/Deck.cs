@@ -38,9 +38,8 @@ public class Deck {
 
 		public BattleCard(){
 			cardIdList = new Dictionary<int, DeckCardInfo>(DECK_COL_MAX);
-			// The constructor creates columns 0 to DECK_COL_MAX, which is four entries. Clear
-			// below recreates only columns 1 and up, so column 0 is absent after a Clear. Getters
-			// treat a missing column as empty through TryGetValue.
+			// The constructor creates columns 0 to DECK_COL_MAX, which is four entries, and Clear
+			// below recreates the same columns.
 			for(int i=0;i<=DECK_COL_MAX;i++){
 				DeckCardInfo info = new DeckCardInfo();
 				info.col_pos = i;
@@ -50,7 +49,7 @@ public class Deck {
 
 		public void Clear(){
 			cardIdList.Clear();
-			for(int i=1;i<=DECK_COL_MAX;i++){
+			for(int i=0;i<=DECK_COL_MAX;i++){
 				DeckCardInfo info = new DeckCardInfo();
 				info.col_pos = i;
 				cardIdList.Add(i, info);
@@ -128,6 +127,7 @@ public class Deck {
 
 	public void Init(int deckId, List<int> userCardIdList){
 		Clear();
+		deck_id = deckId;
 
 		int index = 0;
 		foreach(int card_id in userCardIdList){
@@ -136,7 +136,7 @@ public class Deck {
 			int set_id = index/(DECK_ROW_MAX*DECK_COL_MAX) + 1;
 			int col_pos = index%(DECK_ROW_MAX*DECK_COL_MAX)%DECK_COL_MAX + 1;
 			int row_pos = index%(DECK_ROW_MAX*DECK_COL_MAX)/DECK_COL_MAX + 1;
-			SetCardId(card_id, set_id, col_pos, row_pos);
+			SetCardId(card_id, set_id, row_pos, col_pos);
 			index++;
 		}
 	}

@@ -180,7 +180,7 @@ public class Treasure : DailyTaskManage
 	public void initAward(GameObject parent,DailyTaskManage.reward reward)
 	{
 
-		// Type 2 is currency and type 1 is a card.
+		// Type 2 is currency, type 1 is a card and type 3 is a piece.
 		if(reward.reward_type == 2){
 			
 			parent.transform.Find("CardFace").gameObject.SetActive(false);
@@ -213,6 +213,11 @@ public class Treasure : DailyTaskManage
 				
 				
 				
+			}
+			else if(reward.reward_type == 3){
+				// A piece shows the fragment image over the card face.
+				parent.transform.Find("FragmentImage").gameObject.SetActive(true);
+				parent.transform.Find("Label3").GetComponent<UILabel>().text = "x"+reward.reward_amount;
 			}
 		}
 		parent.SetActive(true);

@@ -242,7 +242,7 @@ namespace BradeVio
 
         /// <summary>
         /// Each call builds a fresh client and queue and resets state to None and ConnectedUserId
-        /// to 0; a client from an earlier call is not disposed here.
+        /// to 0; a client from an earlier call is disposed first.
         /// </summary>
         private bool _Connect()
         {
@@ -251,6 +251,10 @@ namespace BradeVio
 
             try
             {
+                if (this._SocketIOClient != null)
+                {
+                    this._SocketIOClient.Dispose();
+                }
                 this._SocketIOClient = new SocketIOClient.Client(this.Url);
                 this._Messages = new Queue<string>();
 

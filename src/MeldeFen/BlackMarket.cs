@@ -717,12 +717,12 @@ namespace MeldeFen
                 return;
             }
 
-            // This uses the same price key as the cost label. A missing price row for this key
-            // would make spbpInfo null.
+            // This uses the same price key as the cost label. With no price row for this key,
+            // spbpInfo is null and the gem check is left to the server, as the label keeps its text.
             String priceId = String.Format("{0}_{1}_{2}", UserData.userData.info.user_vip, refresh_count, 4);;
             MasterDB.VIPSPBPInfo spbpInfo = MasterDB.GetVIPSPBPInfoById(priceId);
             // The gem check is done locally before any request is sent.
-            if (UserData.userData.info.gem < spbpInfo.buy_used_gem)
+            if (spbpInfo != null && UserData.userData.info.gem < spbpInfo.buy_used_gem)
             {
                 main.SetShortageGemDialog();
                 return;

@@ -149,7 +149,8 @@ public class GachaBuyButton : MonoBehaviour
 
         main.SetLabelText("LabelNum", "" + this.paymentAmountTotal, this.gameObject);
         bool visible = true;
-        // For currency payments, visible only ever stays true.
+        // For currency payments, only a friend-point multi-draw that the balance cannot cover is
+        // hidden.
         if (this.paymentType == (int)SceneGachaMenu.UserGachaResponse.Gacha.PaymentType.CURRENCY)
         {
             MasterDB.Currency currency = MasterDB.GetCurrencyById((int)gacha.paymentValue);
@@ -160,6 +161,11 @@ public class GachaBuyButton : MonoBehaviour
                 || currency.currency_type == (int)ConstCurrency.CurrencyType.MARATHON_EMS
             ) {
                 visible = true;
+            }
+            if ((int)this.paymentValue == ConstCurrency.Info.FriendPoint.MstId
+                && 1 < this.gachaRound && UserData.userData.info.friend_point < this.paymentAmountTotal)
+            {
+                visible = false;
             }
         }
         else

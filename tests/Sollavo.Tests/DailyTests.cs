@@ -189,6 +189,8 @@ namespace Sollavo.Tests
             Assert.False(Host.Shown(goods + "2/CardFace"));
             Assert.True(Host.Shown(goods + "3/CardFace"));
             Assert.False(Host.Shown(goods + "3/iconZn"));
+            Assert.True(Host.Shown(goods + "3/FragmentImage"));
+            Assert.Equal("x1", Host.Label(goods + "3/Label3"));
         }
     }
 }

@@ -29,7 +29,8 @@ namespace Sollavo.Tests
             try
             {
                 Deck deck = new Deck(1);
-                deck.Init(1, ids);
+                deck.Init(2, ids);
+                Assert.Equal(2, deck.deck_id);
 
                 Assert.Equal(ids[0], deck.GetMainCardId());
                 Assert.Equal(1, deck.GetLeaderCardInfo().card_id);
@@ -37,11 +38,11 @@ namespace Sollavo.Tests
                 Assert.Equal(9, deck.GetAllDeckPos().Count);
                 UserData.Slot slot = deck.GetDeckPos(ids[4]);
                 Assert.Equal(new[] { 1, 2, 2 }, new[] { slot.set_id, slot.row_pos, slot.col_pos });
-                Assert.Equal(new[] { ids[0], ids[1], ids[2] }, deck.GetBattleCardIdList().Values);
-                // The list fills the battle cards first: row 1 holds Blade, then Flame and Arrow as supports at 30%.
-                Assert.Equal(1000 + 390 + 270, deck.GetRowAtk(1, 1));
-                Assert.Equal(800 + 120 + 150, deck.GetRowDef(1, 1));
-                Assert.Equal(1200 + 300 + 270, deck.GetRowHp(1, 1));
+                Assert.Equal(new[] { ids[0], ids[3], ids[6] }, deck.GetBattleCardIdList().Values);
+                // The list fills row by row: row 1 holds Blade, then Guard and Arrow as supports at 30%.
+                Assert.Equal(1000 + 180 + 270, deck.GetRowAtk(1, 1));
+                Assert.Equal(800 + 330 + 150, deck.GetRowDef(1, 1));
+                Assert.Equal(1200 + 450 + 270, deck.GetRowHp(1, 1));
                 Assert.Equal(deck.GetRowAtk(1, 1) + deck.GetRowAtk(1, 2) + deck.GetRowAtk(1, 3), deck.GetTotalAtk());
 
                 // A row's character (column 0) adds its own values and sets how many supports fit.
@@ -52,9 +53,13 @@ namespace Sollavo.Tests
                 Assert.Equal(3, slots.GetSupportSetMax(1, 1));
                 Assert.True(slots.isDeck(ids[0]));
 
+                // A copy takes the id and every slot, the rows' characters too, also from a deck that was cleared.
                 Deck copy = new Deck();
+                Deck.copy(copy, deck);
+                Assert.Equal(2, copy.deck_id);
+                Assert.Equal(1000 + 180 + 270, copy.GetRowAtk(1, 1));
                 Deck.copy(copy, slots);
-                Assert.Equal(slots.GetRowAtk(1, 1), copy.GetRowAtk(1, 1));
+                Assert.Equal(200 + 1000, copy.GetRowAtk(1, 1));
             }
             finally
             {

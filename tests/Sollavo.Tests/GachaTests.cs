@@ -80,6 +80,16 @@ namespace Sollavo.Tests
         }
 
         [Fact]
+        public void PosterThatFailsToDownloadLeavesItsBannerBlank()
+        {
+            Open();
+            server.Stop();
+            Host.Tap("Items/0002");
+            Assert.True(Host.Shown("offset/banner:0001"));
+            Assert.Null(GameObject.Find("offset/banner:0001/SpriteCampaignBanner").GetComponent<UITexture>().mainTexture);
+        }
+
+        [Fact]
         public void GemDrawConfirmsDrawsAndLeadsBackToMenu()
         {
             Open();

@@ -142,6 +142,21 @@ namespace Sollavo.Tests
         }
 
         [Fact]
+        public void RefreshBeforeAnyListIsLeftToTheServer()
+        {
+            // The first list is refused, so no refresh price is known yet: the refresh still goes to the server.
+            MainScene.Run(WebUtil.UpdateUserDataWait(false));
+            PlayerPrefs.SetString("login_id", "nobody");
+            m.OnButtonMarket();
+            Host.Settle();
+            Host.Tap(General + "Button_Back");
+            Assert.False(main.ErrorDialogState);
+            Host.Tap(Refresh);
+            Assert.True(main.ErrorDialogState);
+            Assert.Equal("This user is not registered.", Host.Label(General + "message"));
+        }
+
+        [Fact]
         public void TappingTheTabAlreadyOpenIsIgnored()
         {
             Open();

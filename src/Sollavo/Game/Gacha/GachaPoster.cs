@@ -156,32 +156,39 @@ namespace Sollavo.Game.Gacha
         private void DownloadPosters(GachaStand gachaStand)
         {
             string[] posters = SelectGachaPosterNames(gachaStand);
+            int index = 0;
             foreach (string poster in posters)
             {
-                WebUtil.StartCorutine(CoDownloadPoster(gachaStand.gachaStandId, poster));
+                WebUtil.StartCorutine(CoDownloadPoster(gachaStand.gachaStandId, poster, index++));
             }
             WebUtil.StartCorutine(CoSetPosters(gachaStand));
         }
 
-        private IEnumerator CoDownloadPoster(int gachaStandId, string posterName)
+        private IEnumerator CoDownloadPoster(int gachaStandId, string posterName, int index)
         {
             WWW www = NGUITools.OpenURL(WebFunc.GetImageUrl("/Poster/" + posterName + ".png"));
 
-            while (!www.isDone)
+            // Each poster is also kept waiting until those listed before it are added, so the
+            // banners keep the listed order.
+            while (!www.isDone || (_Posters != null && _Posters[gachaStandId].Count < index))
             {
                 yield return 0;
             }
 
-            // A failed download adds nothing, so the count never matches and CoSetPosters keeps
-            // waiting.
+            // A failed download adds no texture, so the count still matches and CoSetPosters
+            // shows that banner blank.
             if (www.error != null)
             {
                 DebugTool.Log("GachaBanner is bad url");
+                if (_Posters != null)
+                {
+                    _Posters[gachaStandId].Add(null);
+                }
                 yield break;
             }
             if (_Posters != null)
             {
-                Texture2D texture = Instantiate(www.texture) as Texture2D;
+                Texture2D texture = www.texture;
                 _Posters[gachaStandId].Add(texture);
             }
             yield break;
