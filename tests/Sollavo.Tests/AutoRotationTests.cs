@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Sollavo.Tests
 {
-    /// <summary>Job 11: AutoRotation turns the object 50 degrees a second about -z.</summary>
+    /// <summary>AutoRotation turns the object 50 degrees a second about -z.</summary>
     public class AutoRotationTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Sollavo.Tests
 {
-    /// <summary>Jobs 3, 4 and 5: the daily missions panel, its rows and its chests, on the stand-in server's data.</summary>
+    /// <summary>The daily missions panel, its rows and its chests, on the stand-in server's data.</summary>
     public class DailyTests : IDisposable
     {
         private const string Panel = "MainRoot/UI Root (2D)/Panel(DailyMission)/";

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Sollavo.Tests
 {
-    /// <summary>Jobs 7 and 8: the gacha screen (main.OnButtonGacha → GachaMain) and its draws, on the stand-in server.</summary>
+    /// <summary>The gacha screen (main.OnButtonGacha → GachaMain) and its draws, on the stand-in server.</summary>
     public class GachaTests : IDisposable
     {
         private const string Menu = "PanelGachaMenu/";

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Sollavo.Tests
 {
-    /// <summary>Job 9: the black market, opened by main.OnButtonMarket on the stand-in server's data.</summary>
+    /// <summary>The black market, opened by main.OnButtonMarket on the stand-in server's data.</summary>
     public class MarketTests : IDisposable
     {
         private const string A = "MainRoot/UI Root (2D)/Anchor(Menu)/Anchor/";

@@ -16,7 +16,7 @@ using State = BradeVio.WebSocketHandler.ConnectionState;
 
 namespace Sollavo.Tests
 {
-    /// <summary>Job 10: two players linked through the stand-in server's room relay.</summary>
+    /// <summary>Two players linked through the stand-in server's room relay.</summary>
     public class RivalLinkTests : IDisposable
     {
         private readonly Server server;

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Sollavo.Tests
 {
-    /// <summary>Jobs 1 and 2: the title and sign-in, and the tutorial, from Title2.Start in the title scene.</summary>
+    /// <summary>The title and sign-in, and the tutorial, from Title2.Start in the title scene.</summary>
     public class TitleTests : IDisposable
     {
         private const string Dialog2 = "Panel(Menu99Dialog2)/";
