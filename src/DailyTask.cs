@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
+using Sollavo.Lib.Web.Api;
 using UnityEngine;
 
 /// <summary>
@@ -38,10 +39,10 @@ public class DailyTask : DailyTaskManage
         // Progress shows as done/required, e.g. "3/5"; finish counts above the target are already
         // capped on load.
         transform.Find("task_name2").GetComponent<UILabel>().text = MasterMessage.GetMessage(MasterMessage.Situation.ChineseVer, "progess") + ":" + dailyTaskData.task_finish_number + "/" + dailyTaskData.demand_times;
-        GameObject obj1 = Util.Find(gameObject, "Diamond", true);
+        GameObject diamond = Util.Find(gameObject, "Diamond", true);
         // The same button is reused for every state, so functionName is reset on each refresh; in
         // the claimed state it keeps whatever name it had before.
-        UIButtonMessage button = obj1.GetComponent<UIButtonMessage>();
+        UIButtonMessage button = diamond.GetComponent<UIButtonMessage>();
         button.target = gameObject;
         if (dailyTaskData.is_receive == 1)
         {
@@ -69,8 +70,8 @@ public class DailyTask : DailyTaskManage
 
     public void onToTask()
     {
-        // State 33 is started before jumping so the target screen opens from that state.
-        StartCoroutine(main.mainObj.startStateConstant(33));
+        // The go-to state is started before jumping so the target screen opens from that state.
+        StartCoroutine(main.mainObj.startStateConstant((int)StateConstant.CLICK_GOTO_BUTTON));
         WebUtil.SetWaitPanel(false);
         switch (dailyTaskData.task_id)
         {

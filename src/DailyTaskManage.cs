@@ -120,11 +120,11 @@ public class DailyTaskManage : MonoBehaviour
         {
             Destroy(main.objectPanelDailyMission.transform.Find("ScrollList").gameObject);
         }
-        GameObject chaptarSelectList = Util.ResourceInstantiate<GameObject>("Prefab/Menu/ScrollList");
-        chaptarSelectList.name = "ScrollList";
-        chaptarSelectList.transform.parent = main.objectPanelDailyMission.transform;
-        chaptarSelectList.transform.localScale = Vector3.one;
-        chaptarSelectList.transform.localPosition = Vector3.zero;
+        GameObject scrollList = Util.ResourceInstantiate<GameObject>("Prefab/Menu/ScrollList");
+        scrollList.name = "ScrollList";
+        scrollList.transform.parent = main.objectPanelDailyMission.transform;
+        scrollList.transform.localScale = Vector3.one;
+        scrollList.transform.localPosition = Vector3.zero;
         activePoint = 0;
         TaskNum = 0;
         foreach (DailyTaskData item in dailyTaskData.Values)
@@ -150,25 +150,24 @@ public class DailyTaskManage : MonoBehaviour
                 task.name = item.task_id.ToString();
             }
 
-            task.transform.parent = chaptarSelectList.transform.Find("ScrollList/UIGrid").transform;
+            task.transform.parent = scrollList.transform.Find("ScrollList/UIGrid").transform;
             task.transform.localScale = Vector3.one;
-            DailyTask mbd = task.GetComponent<DailyTask>();
-            mbd.dailyTaskData = new DailyTaskData();
+            DailyTask dailyTask = task.GetComponent<DailyTask>();
             // The row shares the same object as the dictionary entry, so changes to it show in
             // both.
-            mbd.dailyTaskData = item;
-            mbd.init();
+            dailyTask.dailyTaskData = item;
+            dailyTask.init();
         }
         ActivePointImage(activePoint);
         // Integer math runs before the float conversion: 80 points gives 622*80/160*2 = 622, so
         // 160 points fills twice that width.
-        float num = 622 * activePoint / 160 * 2;
-        if (num == 0)
+        float clipWidth = 622 * activePoint / 160 * 2;
+        if (clipWidth == 0)
         {
             // Clip width 0 is avoided by using a sliver of 0.1 instead.
-            num = 0.1f;
+            clipWidth = 0.1f;
         }
-        main.objectPanelDailyMission.transform.Find("experience-1").GetComponent<UIPanel>().clipRange = new Vector4(0, 0, num, 0);
+        main.objectPanelDailyMission.transform.Find("experience-1").GetComponent<UIPanel>().clipRange = new Vector4(0, 0, clipWidth, 0);
         messageManage = main.objectPanelDailyMission.transform.Find("message").gameObject;
         messageManage.SetActive(false);
         UIButtonMessage button = messageManage.transform.Find("Background").GetComponent<UIButtonMessage>();
@@ -202,23 +201,23 @@ public class DailyTaskManage : MonoBehaviour
             if (res.DailyTaskList.Count > 0)
             {
                 dailyTaskData = new Dictionary<int, DailyTaskData>();
-                foreach (DailyTaskData istTreasure in res.DailyTaskList)
+                foreach (DailyTaskData task in res.DailyTaskList)
                 {
                     // Finish counts are capped at the target so progress never reads past it and
                     // the "== demand_times" check in initDailyTask holds.
-                    if (istTreasure.task_finish_number > istTreasure.demand_times)
+                    if (task.task_finish_number > task.demand_times)
                     {
-                        istTreasure.task_finish_number = istTreasure.demand_times;
+                        task.task_finish_number = task.demand_times;
                     }
-                    dailyTaskData.Add(istTreasure.task_id, istTreasure);
+                    dailyTaskData.Add(task.task_id, task);
                 }
             }
             if (res.DailyTreasureList.Count > 0)
             {
                 dailyTreasure = new Dictionary<int, DailyTreasure>();
-                foreach (DailyTreasure istTreasure in res.DailyTreasureList)
+                foreach (DailyTreasure treasure in res.DailyTreasureList)
                 {
-                    dailyTreasure.Add(istTreasure.treasure_id, istTreasure);
+                    dailyTreasure.Add(treasure.treasure_id, treasure);
                 }
             }
         }
@@ -228,32 +227,32 @@ public class DailyTaskManage : MonoBehaviour
 
     /// <summary>
     /// Draws up to three digits as sprites: 125 gives 1, 2 and 5; 7 hides the tens and hundreds;
-    /// num/100 above 999 gives a two-digit sprite name.
+    /// points/100 above 999 gives a two-digit sprite name.
     /// </summary>
-    public void ActivePointImage(int num)
+    public void ActivePointImage(int points)
     {
         //个位
-        main.objectPanelDailyMission.transform.Find("num1").GetComponent<UISprite>().spriteName = (num % 10).ToString();
+        main.objectPanelDailyMission.transform.Find("num1").GetComponent<UISprite>().spriteName = (points % 10).ToString();
         main.objectPanelDailyMission.transform.Find("num1").GetComponent<UISprite>().MakePixelPerfect();
 
-        if(num<100)
+        if(points<100)
         {
             main.objectPanelDailyMission.transform.Find("num3").gameObject.SetActive(false);  
         }
         else
         {
-            main.objectPanelDailyMission.transform.Find("num3").GetComponent<UISprite>().spriteName = (num/100).ToString();
+            main.objectPanelDailyMission.transform.Find("num3").GetComponent<UISprite>().spriteName = (points/100).ToString();
             main.objectPanelDailyMission.transform.Find("num3").GetComponent<UISprite>().MakePixelPerfect();
             main.objectPanelDailyMission.transform.Find("num3").gameObject.SetActive(true);
         }
         //十位
-        if (num < 10)
+        if (points < 10)
         {
             main.objectPanelDailyMission.transform.Find("num2").gameObject.SetActive(false);
         }
         else
         {
-            main.objectPanelDailyMission.transform.Find("num2").GetComponent<UISprite>().spriteName = (num/10%10).ToString();
+            main.objectPanelDailyMission.transform.Find("num2").GetComponent<UISprite>().spriteName = (points/10%10).ToString();
             main.objectPanelDailyMission.transform.Find("num2").GetComponent<UISprite>().MakePixelPerfect();
             main.objectPanelDailyMission.transform.Find("num2").gameObject.SetActive(true); 
         }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using Sollavo.Lib.Web.Api;
 
 /// <summary>
 /// One daily chest button. It shows whether the chest is claimed, claims it from the server once
@@ -112,7 +113,7 @@ public class Treasure : DailyTaskManage
 		message2.transform.Find("Label").GetComponent<UILabel>().text = dailyTreasure.treasure_description;
 		message2.transform.Find("Label2").GetComponent<UILabel>().text = MasterMessage.GetMessage(MasterMessage.Situation.ChineseVer,"rewarded2");
 		message2.gameObject.SetActive(true);
-		StartCoroutine(main.mainObj.startStateConstant(32));
+		StartCoroutine(main.mainObj.startStateConstant((int)StateConstant.CLICK_SHOW_TREASURE_REWARD));
 		WebUtil.SetWaitPanel(false);
 		
 	}
@@ -125,9 +126,9 @@ public class Treasure : DailyTaskManage
 		{
 			yield return 0;
 		}
-		// ResponseData hands the body to GetDailyList and returns its code. A positive code shows
-		// the error dialog.
-		code = WebUtil.ResponseData(GetDailyList);
+		// ResponseData hands the body to GetTreasureResult and returns its code. A positive code
+		// shows the error dialog.
+		code = WebUtil.ResponseData(GetTreasureResult);
 		if (code > 0)
 		{
 			WebUtil.SetWaitPanel(false);
@@ -139,24 +140,24 @@ public class Treasure : DailyTaskManage
 	
 
 	
-	private int GetDailyList(string json)
+	private int GetTreasureResult(string json)
 	{
-		Treasure.TreasureResult userdata = JsonUtil.ToObject<Treasure.TreasureResult>(json);
+		Treasure.TreasureResult res = JsonUtil.ToObject<Treasure.TreasureResult>(json);
 		// Only code 0 changes the UI. Card, currency and piece lists all write into the same five
 		// slots in that order, so the last non-empty list is what stays visible.
-		if (userdata.code == 0)
+		if (res.code == 0)
 		{
-			if(userdata.cardList.Count > 0){
+			if(res.cardList.Count > 0){
 			
-				ShowTreasure(1,userdata.cardList);
+				ShowTreasure(1,res.cardList);
 			}
-			if(userdata.currencyList.Count > 0){
+			if(res.currencyList.Count > 0){
 			
-				ShowTreasure(2,userdata.currencyList);
+				ShowTreasure(2,res.currencyList);
 			}
-			if(userdata.pieceList.Count > 0){
+			if(res.pieceList.Count > 0){
 			
-				ShowTreasure(3,userdata.pieceList);
+				ShowTreasure(3,res.pieceList);
 			}
 			message2.transform.Find("Label").GetComponent<UILabel>().text = string.Empty;
 			message2.gameObject.SetActive(true);			
@@ -169,7 +170,7 @@ public class Treasure : DailyTaskManage
 			// An empty function name stops later taps from reaching onButton.
 			btn.functionName = string.Empty;
 		}
-		return userdata.code;
+		return res.code;
 	}
 	
 	public void ShowMessage()
@@ -201,12 +202,12 @@ public class Treasure : DailyTaskManage
 		
 			if(reward.reward_type == 1){
 				
-				MasterDB.RewardCard rc = MasterDB.GetRewardCardById(reward.reward_id);
+				MasterDB.RewardCard rewardCard = MasterDB.GetRewardCardById(reward.reward_id);
 				
-				CardInfo tmpCardInfo = MasterDBUtil.MakeCardInfo(rc.card_id,rc.card_level,rc.rank,false,false);
+				CardInfo cardInfo = MasterDBUtil.MakeCardInfo(rewardCard.card_id,rewardCard.card_level,rewardCard.rank,false,false);
 
-				GameObject tGo = parent.transform.Find("CardFace").gameObject;
-				GameObject speCardFace = main.SetCardFace(tGo,tmpCardInfo,true);
+				GameObject cardFace = parent.transform.Find("CardFace").gameObject;
+				main.SetCardFace(cardFace,cardInfo,true);
 				parent.transform.Find("FragmentImage").gameObject.SetActive(false);
 				parent.transform.Find("Label3").GetComponent<UILabel>().text = "x"+reward.reward_amount;
 				
