@@ -256,8 +256,8 @@ public class Deck {
 	public Dictionary<int, int> GetMainCardIdList(){
 		Dictionary<int, int> dic = new Dictionary<int, int>();
 		for(int set_id = 1; set_id <= PLAYER_DECK_SET_MAX; set_id++){
-			int type = GetCardId (set_id, 1, 1);
-			dic.Add(set_id, type);
+			int cardId = GetCardId (set_id, 1, 1);
+			dic.Add(set_id, cardId);
 		}
 		return dic;
 	}
@@ -265,8 +265,8 @@ public class Deck {
 	public Dictionary<int, int> GetBattleCardIdList(int set_id = 1){
 		Dictionary<int, int> dic = new Dictionary<int, int>();
 		for(int row = 1; row <= DECK_ROW_MAX; row++){
-			int type = GetCardId (set_id, row, 1);
-			dic.Add(row, type);
+			int cardId = GetCardId (set_id, row, 1);
+			dic.Add(row, cardId);
 		}
 		return dic;
 	}
@@ -469,8 +469,7 @@ public class Deck {
 		if(cardInfo == null || cardInfo.userCardId == 0){
 			return null;
 		}
-		CharacterInfo charaInfo = new CharacterInfo(cardInfo.userCardId);
-		return charaInfo;
+		return new CharacterInfo(cardInfo.userCardId);
 	}
 
 	public CardInfo GetCardInfo(int set_id, int row_pos, int col_pos){
@@ -525,18 +524,18 @@ public class Deck {
 	}
 
 	public List<CardInfo> GetAllCardInfoList(bool withoutNull = true){
-		List<CardInfo> allIdList = new List<CardInfo>();
+		List<CardInfo> allCardInfoList = new List<CardInfo>();
 		for(int set_id = 1; set_id <= PLAYER_DECK_SET_MAX; set_id++){ //ここをPLAYER_DECK_SET_MAXにしないとでるそうです
 			for(int row = 1; row <= DECK_ROW_MAX; row++){
 				for(int col = 1; col <= DECK_COL_MAX; col++){
 					CardInfo cardInfo = GetCardInfo(set_id, row, col);
 					if(!withoutNull || cardInfo != null){
-						allIdList.Add(cardInfo);
+						allCardInfoList.Add(cardInfo);
 					}
 				}
 			}
 		}
-		return allIdList;
+		return allCardInfoList;
 	}
 
 	public CardInfo GetLeaderCardInfo(){
@@ -575,11 +574,11 @@ public class Deck {
 		int cnt = 0;
 		// The set and row are known to exist here because GetCardId found a non-zero id. Every
 		// column except 1 that has a cardInfo is counted.
-		foreach(KeyValuePair<int, DeckCardInfo> deck in deckSets [set_id].battleCards [row_pos].cardIdList){
-			if(deck.Key == 1){
+		foreach(KeyValuePair<int, DeckCardInfo> card in deckSets [set_id].battleCards [row_pos].cardIdList){
+			if(card.Key == 1){
 				continue;
 			}
-			if(deck.Value.cardInfo != null){
+			if(card.Value.cardInfo != null){
 				cnt++;
 			}
 		}
@@ -640,11 +639,11 @@ public class Deck {
 			{
 				if(j < battle.Key)
 				{
-					BattleCard cardInfo = new BattleCard();
-					cardInfo.row_pos = battle.Key;
+					BattleCard battleCard = new BattleCard();
+					battleCard.row_pos = battle.Key;
 					deckSets[1].battleCards[j] = deckSets[1].battleCards[battle.Key];
 					deckSets[1].battleCards[j].row_pos = j;
-					deckSets[1].battleCards[battle.Key] = cardInfo;
+					deckSets[1].battleCards[battle.Key] = battleCard;
 				}
 				j++;
 			}
