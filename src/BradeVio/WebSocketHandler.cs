@@ -309,31 +309,31 @@ namespace BradeVio
             // 応答のメッセージング受け取った
             if (e != null && e.Message.Event == "message")
             {
-                string recieveMessage = e.Message.MessageText;
-                this.Log(string.Format("テキストメッセージを受信しました: {0}", recieveMessage));
+                string receiveMessage = e.Message.MessageText;
+                this.Log(string.Format("テキストメッセージを受信しました: {0}", receiveMessage));
 
                 //----------
                 // 受信したメッセージをJSONのデータに変換
                 //----------
-                JsonData jsonData1 = this.GetJsonData(recieveMessage);
+                JsonData messageData = this.GetJsonData(receiveMessage);
 
-                if ( jsonData1 == null )
+                if ( messageData == null )
                 {
                     this.LogError("JSONに変換できないメッセージを受信しました。");
                     return;
                 }
 
                 // 全てのメッセージは"args"の中に格納されているので取得し、回す
-                JsonData jsonDataList = jsonData1["args"];
+                JsonData jsonDataList = messageData["args"];
 
                 for (int i = 0; i < jsonDataList.Count; i++)
                 {
                     // 文字列で格納されているので、いま一度JSONに変換する
-                    string jsonDataString1 = (string)jsonDataList[i];
+                    string argString = (string)jsonDataList[i];
 
-                    JsonData jsonData2 = this.GetJsonData(jsonDataString1);
+                    JsonData argData = this.GetJsonData(argString);
 
-                    if (jsonData2 == null)
+                    if (argData == null)
                     {
                         this.LogError("JSONに変換できないメッセージを受信しました。");
                         continue;
@@ -341,10 +341,10 @@ namespace BradeVio
 
                     // A missing or bad status becomes ApiStatus.None and a bad api becomes
                     // ServerApi.None, which falls to default and is ignored.
-                    var apiStatus = this.GetStatus( jsonData2 );
-                    var serverApi = this.GetServerApi( jsonData2 );
+                    var apiStatus = this.GetStatus( argData );
+                    var serverApi = this.GetServerApi( argData );
 
-                    this.Log(string.Format("{0}", serverApi.ToString()));
+                    this.Log(serverApi.ToString());
 
                     //----------
                     // APIに応じて処理を変更する
@@ -352,27 +352,27 @@ namespace BradeVio
                     switch (serverApi)
                     {
                         case ServerApi.ResEntry:            // ルーム入室
-                            this.ProcResEntry(jsonData2, apiStatus);
+                            this.ProcResEntry(argData, apiStatus);
                             break;
 
                         case ServerApi.ResSend:             // メッセージの送信応答
-                            this.ProcResSend(jsonData2, apiStatus );
+                            this.ProcResSend(argData, apiStatus );
                             break;
 
                         case ServerApi.ResReady:            // 準備完了応答
-                            this.ProcResReady(jsonData2, apiStatus);
+                            this.ProcResReady(argData, apiStatus);
                             break;
 
                         case ServerApi.Send:                // 情報取得
-                            this.ProcSend(jsonData2, apiStatus);
+                            this.ProcSend(argData, apiStatus);
                             break;
 
                         case ServerApi.Entry:               // 入室通知
-                            this.ProcEntry(jsonData2, apiStatus );
+                            this.ProcEntry(argData, apiStatus );
                             break;
 
                         case ServerApi.Exit:                // 退室通知
-                            this.ProcExit(jsonData2, apiStatus);
+                            this.ProcExit(argData, apiStatus);
                             break;
 
                         default:
@@ -390,7 +390,7 @@ namespace BradeVio
 
         private void OnClose(object sender, EventArgs e)
         {
-            this.Log(string.Format("接続が解除されました"));
+            this.Log("接続が解除されました");
         }
 
         /// <summary>
@@ -451,16 +451,16 @@ namespace BradeVio
             // 送信者IDはオーナーか参加者以外にありえないけれど、今回は未使用
 
             // メッセージ取得
-            string recieveData = this.GetMsg(jsonData);
+            string receiveData = this.GetMsg(jsonData);
 
-            if( recieveData == null )
+            if( receiveData == null )
             {
                 this.LogError("メッセージの取得に失敗しました");
                 return;
             }
 
             // 受信内容を格納
-            this._Messages.Enqueue(recieveData);
+            this._Messages.Enqueue(receiveData);
         }
 
         /// <summary>
@@ -600,8 +600,7 @@ namespace BradeVio
         {
             try
             {
-                string msg = (string)jsonData["msg"];
-                return msg;
+                return (string)jsonData["msg"];
             }
             catch (Exception e)
             {
@@ -614,8 +613,7 @@ namespace BradeVio
         {
             try
             {
-                int send_user_id = (int)jsonData["send_user_id"];
-                return send_user_id;
+                return (int)jsonData["send_user_id"];
             }
             catch (Exception e)
             {
@@ -628,8 +626,7 @@ namespace BradeVio
         {
             try
             {
-                int user_id = (int)jsonData["user_id"];
-                return user_id;
+                return (int)jsonData["user_id"];
             }
             catch (Exception e)
             {
