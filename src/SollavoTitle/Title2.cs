@@ -196,7 +196,7 @@ namespace SollavoTitle {
 			InitButtonUpdateInfo();
 			InitTeeplay();
 			//メッセージ用の辞書を初期化する
-			this.InitResoucesMessage();
+			this.InitResourcesMessage();
 			//バナー
 			this._TitleBanner = Util.AddComponentIfNotExist<TitleBanner>(base.gameObject);
 			GameObject objBanner = this._TitleBanner.Init(base.transform.parent.FindChild("UI Root (2D)/Camera/Anchor_Title02/PanelTitleEnd/MainTitle"));
@@ -233,11 +233,11 @@ namespace SollavoTitle {
 		}
 
 		/// <summary>メッセージの辞書を作成する．</summary>
-		private void InitResoucesMessage() {
+		private void InitResourcesMessage() {
 			this._MessageDict = new System.Collections.Generic.Dictionary<string, string>();
 			var csv = Resources.Load<TextAsset>("Message/message_title.csv");
-			var arrayList = CSVUtil.csvparse(csv.ToString());
-			foreach (ArrayList line in arrayList) {
+			var rows = CSVUtil.csvparse(csv.ToString());
+			foreach (ArrayList line in rows) {
 				// Keys come from the first column and values from the second. A duplicate key in
 				// the CSV makes Add throw.
 				this._MessageDict.Add(line[0].ToString(), line[1].ToString());
@@ -299,7 +299,7 @@ namespace SollavoTitle {
 				StartCoroutine(this.CreateUserWait());
 				break;
 			case 2:
-				StartCoroutine(this.UserDateWait());
+				StartCoroutine(this.UserDataWait());
 				break;
 			}
 		}
@@ -349,7 +349,7 @@ namespace SollavoTitle {
 				text = MasterMessage.GetMessage(MasterMessage.Situation.Agreement, messageCode + i);
 				// 読み落としがあったらループを抜ける
 				if (string.Empty == text) break;
-				var obj = Instantiate(objPrefab) as GameObject;
+				var obj = Instantiate(objPrefab);
 				obj.transform.parent = objPrefab.transform.parent;
 				obj.transform.localPosition = objPrefab.transform.localPosition;
 				obj.transform.localScale = objPrefab.transform.localScale;
@@ -384,7 +384,7 @@ namespace SollavoTitle {
 			if (this.CurrentTitleScene == TitleScene.PreLoad) {
 				GameStatus.Request();
 				while (WebUtil.WaitCheck(false)) yield return 0;
-				int code = WebUtil.ResponseData(GameStatus.GetGameStatus);
+				WebUtil.ResponseData(GameStatus.GetGameStatus);
 				//リタイアの場合
 				if(GameStatus.IsRetire()) {
 					//リタイア中は引継ぎボタンを消す
@@ -503,16 +503,16 @@ namespace SollavoTitle {
 			}
 
 			DebugTool.Log("Login code :" + code);
-			// Code 0 moves the state to Login, which UserDateWait requires before it will start.
+			// Code 0 moves the state to Login, which UserDataWait requires before it will start.
 			if (code == 0) {
 				//ログインフラグを立てる
 				this._IsLogined = true;
 				//ログイン成立
 				this.CurrentTitleScene = TitleScene.Login;
-				// Pattern 2 makes the retry button rerun UserDateWait. Pattern 1 reruns user
+				// Pattern 2 makes the retry button rerun UserDataWait. Pattern 1 reruns user
 				// creation.
 				this._MaintenancePattern = 2;
-				StartCoroutine(this.UserDateWait());
+				StartCoroutine(this.UserDataWait());
 
 			} else if (code == 150
 				|| code == 151
@@ -565,9 +565,8 @@ namespace SollavoTitle {
 			this.CurrentTitleScene = TitleScene.UserCreate;
 			WebUtil.SetWaitPanel(true);
 			string login_id = WebUtil.getLoginId();
-			int plarform = 0;
-			plarform = 2;
-			WebFunc.UserCreateA(login_id, this.DEFAULT_USER_NAME, this.DEFAULT_ZIP_ID, plarform, SystemInfo.operatingSystem, channel, client_version );
+			int platform = 2;
+			WebFunc.UserCreateA(login_id, this.DEFAULT_USER_NAME, this.DEFAULT_ZIP_ID, platform, SystemInfo.operatingSystem, channel, client_version );
 			// If maintenance starts while the request is pending, the flow stops and the state
 			// returns to Title. The create request is not retried automatically.
 			while (WebUtil.WaitCheck(true)) {
@@ -606,7 +605,7 @@ namespace SollavoTitle {
 		}
 
 		/// <summary>ログイン後のユーザ情報を通信待受けによる読み出し．</summary>
-		IEnumerator UserDateWait() {
+		IEnumerator UserDataWait() {
 			// This advances Login to LoadAssetBundle and guards against running twice. Any other
 			// state ends the coroutine at once.
 			if (this.CurrentTitleScene == TitleScene.Login) {
@@ -654,7 +653,7 @@ namespace SollavoTitle {
 				WebFunc.MaintenanceAgainA(url, param);
 				while (WebUtil.WaitCheck(true)) yield return 0;
 				//title_tapの通信の結果は無視．
-				int code = WebUtil.ResponseData(WebUtil.GetComData);
+				WebUtil.ResponseData(WebUtil.GetComData);
 				//保存データを無効にする．
 				MaintenanceManager.saveCommand(string.Empty, string.Empty, true);
 				//no_send_msgを初期化する．
@@ -723,9 +722,9 @@ namespace SollavoTitle {
 					this._TutorialSetupper.StartPhase = (TutorialMain.PHASE) gameStep;
 				}
 
-				// Audio is stopped only when resuming past the early steps. Steps 0 and 1 keep the
-				// title audio playing.
-				if (1 < gameStep) {
+				// Audio is stopped only when resuming past the early steps. Steps P00 and P01_00 keep
+				// the title audio playing.
+				if ((int) TutorialMain.PHASE.P01_00 < gameStep) {
 					// SAFETY
 					AudioToolkitRequest.StopAll(3f);
 				}
