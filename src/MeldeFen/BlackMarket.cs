@@ -36,7 +36,7 @@ namespace MeldeFen
 
         private UIGrid grid;
 
-        private bool isUpdata;
+        private bool isUpdate;
 
         // Use this for initialization
         void Start()
@@ -77,7 +77,7 @@ namespace MeldeFen
             GameObject oldObject = GameObject.Find("MarketRoot");
             // This is the anchor that the market layout is reparented under, so that it shares the
             // menu's coordinate space.
-            GameObject parentObject = Util.Find(main.objectUIRoot2D, "Anchor(Menu)", true);
+            GameObject menuAnchor = Util.Find(main.objectUIRoot2D, "Anchor(Menu)", true);
 
             // インスタンス化
             parentObj = Util.Find(oldObject, "Anchor", true);
@@ -96,7 +96,7 @@ namespace MeldeFen
 
             // The anchor must be reparented before oldObject is destroyed below. Otherwise the
             // anchor would be destroyed along with its old root.
-            parentObj.transform.parent = parentObject.transform;
+            parentObj.transform.parent = menuAnchor.transform;
             parentObj.transform.localPosition = Vector3.zero;
 
             // 使った方はもう必要ないのでいらないオブジェクトを削除
@@ -249,23 +249,23 @@ namespace MeldeFen
         {
             // This is shared by the initial load and by the paid refresh. It clears and rebuilds
             // the rows, and updates the refresh cost label, only when the code is 0.
-            BlackMarketePresonItem javlist = JsonUtil.ToObject<BlackMarketePresonItem>(json);
-            if (javlist.code == 0)
+            BlackMarketePresonItem response = JsonUtil.ToObject<BlackMarketePresonItem>(json);
+            if (response.code == 0)
             {
-                ClearDanPlayerList();
+                ClearItemList();
 
                 // 刷新消耗宝石数
                 MasterDB.VIPInfo vipInfo = MasterDB.GetVIPInfoById(UserData.userData.info.user_vip);
                 // refresh_count becomes the number of the next refresh. Example: a VIP limit of 3
-                // with 1 refresh already used gives 3+1-1=3. OnButtonRefresh blocks refreshes once
+                // with 2 refreshes left gives 3+1-2=2. OnButtonRefresh blocks refreshes once
                 // this value exceeds the VIP limit.
-                refresh_count = vipInfo.refresh_market_count + 1 - javlist.refresh_count;
+                refresh_count = vipInfo.refresh_market_count + 1 - response.refresh_count;
                 // The price row key is "vip_nextRefresh_4". Example: VIP 2 on refresh 3 gives
                 // "2_3_4".
-                String priceId = String.Format("{0}_{1}_{2}", UserData.userData.info.user_vip, refresh_count, 4); ;
+                String priceId = String.Format("{0}_{1}_{2}", UserData.userData.info.user_vip, refresh_count, 4);
                 MasterDB.VIPSPBPInfo spbpInfo = MasterDB.GetVIPSPBPInfoById(priceId);
                 // When no price row exists for this key, the label keeps its previous text.
-                if ((spbpInfo != null) || (javlist.refresh_count > 0))
+                if ((spbpInfo != null) || (response.refresh_count > 0))
                 {
                     UILabel refreshCost = Util.GetComponent<UILabel>(Util.Find(parentObj, "Panel(Market)/ButtonRefresh/gemNum", true), true);
                     if (spbpInfo != null)
@@ -274,12 +274,12 @@ namespace MeldeFen
                     }
                 }
 
-                foreach (var data in javlist.presonMarketList)
+                foreach (var data in response.presonMarketList)
                 {
                     CreatePresonMarketItem(grid.gameObject, data);
                 }
 
-                isUpdata = false;
+                isUpdate = false;
             }
 
             // The grid is reset to its starting position, so that after a rebuild the list begins
@@ -288,12 +288,12 @@ namespace MeldeFen
             grid.repositionNow = true;
             // The label and position reset above also run when the code is not 0. This method
             // returns the code so that ResponseData can pass it on.
-            return javlist.code;
+            return response.code;
         }
 
         void CreatePresonMarketItem(GameObject tableObj, BlackMarketPresonItemInfo info)
         {
-            GameObject obj = UnityEngine.Object.Instantiate(itemPrefab) as GameObject;
+            GameObject obj = UnityEngine.Object.Instantiate(itemPrefab);
             // The row name encodes position, id, name and price, so each row can be recognised in
             // the hierarchy.
             obj.name = string.Format("item:{0}:{1}:{2}:{3}", info.position, info.goods_id, info.goods_name, info.goods_price);
@@ -301,14 +301,14 @@ namespace MeldeFen
             obj.transform.localPosition = Vector3.one;
             obj.transform.localScale = Vector3.one;
 
-            BlackMarketePresonItemBox dialog = obj.AddComponent<BlackMarketePresonItemBox>();
-            dialog.SetItemInfo(info, Util.Find(parentObj, "BuyItemDialog", true));
-            dialog.SetParam();
+            BlackMarketePresonItemBox itemBox = obj.AddComponent<BlackMarketePresonItemBox>();
+            itemBox.SetItemInfo(info, Util.Find(parentObj, "BuyItemDialog", true));
+            itemBox.SetParam();
 
             // The UIPanel on the prefab is removed, so that each row is drawn by the list's own
             // panel rather than a separate one.
-            UIPanel Dp = Util.GetComponent<UIPanel>(obj, true);
-            UnityEngine.Object.DestroyObject(Dp);
+            UIPanel panel = Util.GetComponent<UIPanel>(obj, true);
+            UnityEngine.Object.DestroyObject(panel);
         }
 
         IEnumerator GetMarketWorldItemList()
@@ -345,12 +345,12 @@ namespace MeldeFen
 
         int GetWorldItemList(string json)
         {
-            BlackMarketWorldItem javlist = JsonUtil.ToObject<BlackMarketWorldItem>(json);
+            BlackMarketWorldItem response = JsonUtil.ToObject<BlackMarketWorldItem>(json);
             // Unlike the daily list, this list does not clear the old rows here. The rows are
             // cleared only in SetMarketType, before the request is sent.
-            if (javlist.code == 0)
+            if (response.code == 0)
             {
-                foreach (var data in javlist.worldMarketList)
+                foreach (var data in response.worldMarketList)
                 {
                     CreateWorldMarketItem(grid.gameObject, data);
                 }
@@ -358,23 +358,23 @@ namespace MeldeFen
 
             grid.gameObject.transform.localPosition = new Vector3(-231.5475f,86.81364f,-1.0f);
             grid.repositionNow = true;
-            return javlist.code;
+            return response.code;
         }
 
         void CreateWorldMarketItem(GameObject tableObj, BlackMarketeWorldItemInfo info)
         {
-            GameObject obj = UnityEngine.Object.Instantiate(itemPrefab) as GameObject;
+            GameObject obj = UnityEngine.Object.Instantiate(itemPrefab);
             obj.name = string.Format("item:{0}:{1}:{2}:{3}", info.position, info.goods_id, info.goods_name, info.goods_price);
             obj.transform.parent = tableObj.transform;
             obj.transform.localPosition = Vector3.one;
             obj.transform.localScale = Vector3.one;
 
-            BlackMarketWorldItemBox dialog = obj.AddComponent<BlackMarketWorldItemBox>();
-            dialog.SetItemInfo(info, Util.Find(parentObj, "BuyItemDialog", true));
-            dialog.SetParam();
+            BlackMarketWorldItemBox itemBox = obj.AddComponent<BlackMarketWorldItemBox>();
+            itemBox.SetItemInfo(info, Util.Find(parentObj, "BuyItemDialog", true));
+            itemBox.SetParam();
 
-            UIPanel Dp = Util.GetComponent<UIPanel>(obj, true);
-            UnityEngine.Object.DestroyObject(Dp);
+            UIPanel panel = Util.GetComponent<UIPanel>(obj, true);
+            UnityEngine.Object.DestroyObject(panel);
         }
 
         public void ShowBuyItemDialog(int price, string name)
@@ -402,12 +402,12 @@ namespace MeldeFen
         }
 
         // 删除物品列表
-        void ClearDanPlayerList()
+        void ClearItemList()
         {
             // Destroy only takes effect at the end of the frame. New rows created in the same
             // frame are still placed under the grid as normal.
-            List<GameObject> chids = Util.GetAllChild(grid.gameObject);
-            foreach (var child in chids)
+            List<GameObject> children = Util.GetAllChild(grid.gameObject);
+            foreach (var child in children)
             {
                 GameObject.DestroyObject(child);
             }
@@ -424,7 +424,7 @@ namespace MeldeFen
             marketType = type;
             // The grid is emptied before the request, so the previous tab's rows never appear
             // mixed with the new tab's rows.
-            ClearDanPlayerList();
+            ClearItemList();
 
             switch (marketType)
             {
@@ -545,56 +545,56 @@ namespace MeldeFen
         // 固定のメニュー位置を変更
         void ChangeSideMenu()
         {
-            UIButtonMessage button2;
+            UIButtonMessage button;
             // Each side-menu button is pointed at this object, so its message reaches the
             // OnButtonXxx handlers below. Those handlers close the market before moving on.
-            button2 = Util.Find(main.objectPanelMenu00Menu, "Button0_top", true).GetComponent<UIButtonMessage>();
-            button2.target = this.gameObject;
+            button = Util.Find(main.objectPanelMenu00Menu, "Button0_top", true).GetComponent<UIButtonMessage>();
+            button.target = this.gameObject;
 
-            button2 = Util.Find(main.objectPanelMenu00Menu, "Button1_street", true).GetComponent<UIButtonMessage>();
-            button2.target = this.gameObject;
+            button = Util.Find(main.objectPanelMenu00Menu, "Button1_street", true).GetComponent<UIButtonMessage>();
+            button.target = this.gameObject;
 
-            button2 = Util.Find(main.objectPanelMenu00Menu, "Button2_Fighter", true).GetComponent<UIButtonMessage>();
-            button2.target = this.gameObject;
+            button = Util.Find(main.objectPanelMenu00Menu, "Button2_Fighter", true).GetComponent<UIButtonMessage>();
+            button.target = this.gameObject;
 
-            button2 = Util.Find(main.objectPanelMenu00Menu, "Button3_Team", true).GetComponent<UIButtonMessage>();
-            button2.target = this.gameObject;
+            button = Util.Find(main.objectPanelMenu00Menu, "Button3_Team", true).GetComponent<UIButtonMessage>();
+            button.target = this.gameObject;
 
-            button2 = Util.Find(main.objectPanelMenu00Menu, "Button4_Shop", true).GetComponent<UIButtonMessage>();
-            button2.target = this.gameObject;
+            button = Util.Find(main.objectPanelMenu00Menu, "Button4_Shop", true).GetComponent<UIButtonMessage>();
+            button.target = this.gameObject;
 
-            button2 = Util.Find(main.objectPanelMenu00Menu, "Button5_other", true).GetComponent<UIButtonMessage>();
-            button2.target = this.gameObject;
+            button = Util.Find(main.objectPanelMenu00Menu, "Button5_other", true).GetComponent<UIButtonMessage>();
+            button.target = this.gameObject;
         }
 
         void ResetSideMenu()
         {
             // 开放固定的菜单位置变更
-            GameObject parentObj = Util.Find(GameObject.Find("MainRoot"), "MainObject", false);
+            GameObject mainObject = Util.Find(GameObject.Find("MainRoot"), "MainObject", false);
 
             // If "MainObject" cannot be found, for example during scene teardown, the buttons are
             // left unchanged.
-            if (parentObj != null)
+            if (mainObject != null)
             {
                 UIButtonMessage button;
                 button = Util.Find(main.objectPanelMenu00Menu, "Button0_top", true).GetComponent<UIButtonMessage>();
-                button.target = parentObj;
+                button.target = mainObject;
 
                 // Button1 alone is re-registered with an explicit "OnButtonQuest" message instead
                 // of just having its target changed.
-                main.SetButtonMessage(Util.Find(main.objectPanelMenu00Menu, "Button1_street", true), "OnButtonQuest", parentObj);
+                main.SetButtonMessage(Util.Find(main.objectPanelMenu00Menu, "Button1_street", true), "OnButtonQuest", mainObject);
 
                 button = Util.Find(main.objectPanelMenu00Menu, "Button2_Fighter", true).GetComponent<UIButtonMessage>();
-                button.target = parentObj;
+                button.target = mainObject;
 
                 button = Util.Find(main.objectPanelMenu00Menu, "Button3_Team", true).GetComponent<UIButtonMessage>();
-                button.target = parentObj;
+                button.target = mainObject;
 
                 button = Util.Find(main.objectPanelMenu00Menu, "Button4_Shop", true).GetComponent<UIButtonMessage>();
-                button.target = parentObj;
+                button.target = mainObject;
 
                 button = Util.Find(main.objectPanelMenu00Menu, "Button5_other", true).GetComponent<UIButtonMessage>();
-                button.target = parentObj;
+                button.target = mainObject;
             }
         }
 
@@ -605,56 +605,56 @@ namespace MeldeFen
         void OnButtonTop()
         {
             main.mainObj.OnButtonTop();
-            ClearDanPlayerList();
+            ClearItemList();
             UnityEngine.Object.Destroy(this.gameObject);
         }
 
         void OnButtonQuest()
         {
             main.mainObj.OnButtonQuest();
-            ClearDanPlayerList();
+            ClearItemList();
             UnityEngine.Object.Destroy(this.gameObject);
         }
 
         void OnButtonDeck()
         {
             main.mainObj.OnButtonDeck();
-            ClearDanPlayerList();
+            ClearItemList();
             UnityEngine.Object.Destroy(this.gameObject);
         }
 
         void OnButtonDailyTask()
         {
             main.mainObj.OnButtonDailyTask();
-            ClearDanPlayerList();
+            ClearItemList();
             UnityEngine.Object.Destroy(this.gameObject);
         }
 
         void OnButtonChallenge()
         {
             main.mainObj.OnButtonChallenge();
-            ClearDanPlayerList();
+            ClearItemList();
             UnityEngine.Object.Destroy(this.gameObject);
         }
 
         void OnButtonBattleRoad()
         {
             main.mainObj.OnButtonBattleRoad();
-            ClearDanPlayerList();
+            ClearItemList();
             UnityEngine.Object.Destroy(this.gameObject);
         }
 
         void OnButtonGacha()
         {
             main.mainObj.OnButtonGacha();
-            ClearDanPlayerList();
+            ClearItemList();
             UnityEngine.Object.Destroy(this.gameObject);
         }
 
         void OnButtonMarket()
         {
             main.mainObj.OnButtonMarket();
-            ClearDanPlayerList();
+            ClearItemList();
             UnityEngine.Object.Destroy(this.gameObject);
         }
 
@@ -664,7 +664,7 @@ namespace MeldeFen
         void OnButtonBack()
         {
             main.mainObj.OnButtonTop();
-            ClearDanPlayerList();
+            ClearItemList();
             UnityEngine.Object.Destroy(this.gameObject);
         }
 
@@ -719,7 +719,7 @@ namespace MeldeFen
 
             // This uses the same price key as the cost label. With no price row for this key,
             // spbpInfo is null and the gem check is left to the server, as the label keeps its text.
-            String priceId = String.Format("{0}_{1}_{2}", UserData.userData.info.user_vip, refresh_count, 4);;
+            String priceId = String.Format("{0}_{1}_{2}", UserData.userData.info.user_vip, refresh_count, 4);
             MasterDB.VIPSPBPInfo spbpInfo = MasterDB.GetVIPSPBPInfoById(priceId);
             // The gem check is done locally before any request is sent.
             if (spbpInfo != null && UserData.userData.info.gem < spbpInfo.buy_used_gem)
@@ -775,21 +775,21 @@ namespace MeldeFen
         public void initCoin()
         {
             // Model 更新
-            int num = 0;
+            int coinCount = 0;
 
             // 魂石
             for (int i = 0; i < 5; ++i)
             {
                 // Battle coins use ids 5003 to 5007, which map to the UI slots coin1 to coin5.
-                // When an id is missing, TryGetValue sets num to 0, so the label shows "X0".
-                UserData.userData.info.battleCoin.TryGetValue(5003 + i, out num);
+                // When an id is missing, TryGetValue sets coinCount to 0, so the label shows "X0".
+                UserData.userData.info.battleCoin.TryGetValue(5003 + i, out coinCount);
                 MasterDB.CurrencyImage currencyImage = MasterDB.GetCurrencyImageById(5003 + i);
                 UISprite icon = Util.Find(parentObj, "Panel(Market)/coin" + (i + 1) + "/Icon", true).GetComponent<UISprite>();
                 icon.spriteName = currencyImage.image;
                 icon.MakePixelPerfect();
                 // The icon is drawn at half of its pixel-perfect size.
                 icon.transform.localScale = new Vector3(icon.transform.localScale.x / 2f, icon.transform.localScale.y / 2f, 1);
-                Util.Find(parentObj, "Panel(Market)/coin" + (i + 1) + "/txt", true).GetComponent<UILabel>().text = "X" + num;
+                Util.Find(parentObj, "Panel(Market)/coin" + (i + 1) + "/txt", true).GetComponent<UILabel>().text = "X" + coinCount;
 
             }
 
@@ -797,11 +797,11 @@ namespace MeldeFen
 
         public void updateCoin()
         {
-            int num = 0;
+            int coinCount = 0;
             for (int i = 0; i < 5; ++i)
             {
-                UserData.userData.info.battleCoin.TryGetValue(5003 + i, out num);
-                Util.Find(parentObj, "Panel(Market)/coin" + (i + 1) + "/txt", true).GetComponent<UILabel>().text = "X" + num;
+                UserData.userData.info.battleCoin.TryGetValue(5003 + i, out coinCount);
+                Util.Find(parentObj, "Panel(Market)/coin" + (i + 1) + "/txt", true).GetComponent<UILabel>().text = "X" + coinCount;
             }
         }
 
