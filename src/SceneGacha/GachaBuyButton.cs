@@ -64,7 +64,7 @@ public class GachaBuyButton : MonoBehaviour
                 setTime = true;
                 // Seeds the timestamp compared in Update, so the first countdown refresh comes on
                 // a later frame.
-                this.elapsed = DateTime.Now;
+                this.lastRefreshTime = DateTime.Now;
             }
             main.SetButtonMessage(this.gameObject, "OnButtonChallenge", this.gameObject);
         } else {
@@ -72,7 +72,7 @@ public class GachaBuyButton : MonoBehaviour
         }
     }
 
-    DateTime elapsed;
+    DateTime lastRefreshTime;
     /// <summary>
     /// Redraws the remaining-time label while a challenge is in progress. setTime goes false once
     /// the time runs out, which freezes the label at zero.
@@ -83,10 +83,10 @@ public class GachaBuyButton : MonoBehaviour
         {
             DateTime now = DateTime.Now;
             DateTime limit = DateTime.Now;
-            if (now != this.elapsed  && setTime)
+            if (now != this.lastRefreshTime  && setTime)
             {
-                int getHour = now.Hour;
-                if (getHour >= GACHA_CHALLENGE_START_HOUR)
+                int hour = now.Hour;
+                if (hour >= GACHA_CHALLENGE_START_HOUR)
                 {
                     // From GACHA_CHALLENGE_START_HOUR onward, the fallback deadline is 10:59:59 on
                     // the next day. Before that hour it is 10:59:59 today.
@@ -114,7 +114,7 @@ public class GachaBuyButton : MonoBehaviour
                 }
                 // Stored after the label update so that the next frame with a different clock
                 // value refreshes again.
-                this.elapsed = DateTime.Now;
+                this.lastRefreshTime = DateTime.Now;
             }
         }
     }
@@ -177,7 +177,7 @@ public class GachaBuyButton : MonoBehaviour
                 visible = false;
             }
         }
-        this.gameObject.transform.gameObject.SetActive(visible);
+        this.gameObject.SetActive(visible);
     }
 
     /// <summary>
@@ -217,7 +217,7 @@ public class GachaBuyButton : MonoBehaviour
             }
         }
         main.SetButtonMessage(this.gameObject, "OnButtonChallenge", this.gameObject);
-        this.gameObject.transform.gameObject.SetActive(true);
+        this.gameObject.SetActive(true);
     }
 
     /// <summary>
@@ -255,10 +255,10 @@ public class GachaBuyButton : MonoBehaviour
             }
         }
         else if (paymentType == (int)SceneGachaMenu.UserGachaResponse.Gacha.PaymentType.CURRENCY && currency.currency_type == (int)ConstCurrency.CurrencyType.MARATHON_EMS) { // マラソンポイントによるガチャ
-            int val = 0;
-            // A missing coin entry leaves val at 0, which is treated as a shortage.
-            UserData.userData.info.marathonCoin.TryGetValue((int)paymentValue, out val);
-            if (val < this.paymentAmountTotal) { 
+            int marathonCoin = 0;
+            // A missing coin entry leaves marathonCoin at 0, which is treated as a shortage.
+            UserData.userData.info.marathonCoin.TryGetValue((int)paymentValue, out marathonCoin);
+            if (marathonCoin < this.paymentAmountTotal) { 
                 this.ShowShortageMarathonDialog();
             }
             else {
@@ -335,13 +335,13 @@ public class GachaBuyButton : MonoBehaviour
     {
         // GemMarathon Panel
         GameObject panelGachaMarathon = Util.Find(main.objectUIRoot2D, "Panel(GachaMarathon)");
-        int val = 0;
-        UserData.userData.info.marathonCoin.TryGetValue((int)this.paymentValue,out val);
-        main.SetLabelText("LabelGachaMarathonNum", string.Format("{0}", val), panelGachaMarathon);
-        MasterDB.CurrencyImage current = MasterDB.GetCurrencyImageById((int)this.paymentValue);
+        int marathonCoin = 0;
+        UserData.userData.info.marathonCoin.TryGetValue((int)this.paymentValue,out marathonCoin);
+        main.SetLabelText("LabelGachaMarathonNum", string.Format("{0}", marathonCoin), panelGachaMarathon);
+        MasterDB.CurrencyImage currencyImage = MasterDB.GetCurrencyImageById((int)this.paymentValue);
 
         UISprite sprite = Util.Find(panelGachaMarathon, "CoinIcon").GetComponent<UISprite>();
-        sprite.spriteName = current.image;
+        sprite.spriteName = currencyImage.image;
 
         // Confirm Dialog Panel
         GameObject panelGachaDialogue = Util.Find(main.objectUIRoot2D, "Panel(GachaDialogue)");
@@ -398,7 +398,7 @@ public class GachaBuyButton : MonoBehaviour
         GameObject message_Warning_Gem = Util.Find(panelGachaDialogue, "Message_WarningGem");
 
         main.SetLabelText("message",
-                          string.Format(MasterDB.GetMessageGachaByCode("CONFIRM_DIALOG_TRY"), this.gachaRound ,(11 -1)+":59"),
+                          string.Format(MasterDB.GetMessageGachaByCode("CONFIRM_DIALOG_TRY"), this.gachaRound ,(GACHA_CHALLENGE_START_HOUR -1)+":59"),
                           message_PremiumGacha);
         main.SetLabelText("button_txt", MasterDB.GetMessageGachaByCode("CONFIRM_DIALOG_YES"), Util.Find(message_Gacha, "Button_Yes"));
         main.SetLabelText("button_txt", MasterDB.GetMessageGachaByCode("CONFIRM_DIALOG_NO"), Util.Find(message_Gacha, "Button_Back"));
@@ -487,14 +487,14 @@ public class GachaBuyButton : MonoBehaviour
     private void ShowShortageMarathonDialog(){
         // Gacha Point Panel
         GameObject panelGachaMarathon = Util.Find(main.objectUIRoot2D, "Panel(GachaMarathon)");
-        int val=0;
-        UserData.userData.info.marathonCoin.TryGetValue((int)this.paymentValue,out val);
+        int marathonCoin=0;
+        UserData.userData.info.marathonCoin.TryGetValue((int)this.paymentValue,out marathonCoin);
         main.SetLabelText("LabelGachaMarathonNum",
-                          string.Format("{0}", val),
+                          string.Format("{0}", marathonCoin),
                           panelGachaMarathon);
-        MasterDB.CurrencyImage current = MasterDB.GetCurrencyImageById((int)this.paymentValue);
+        MasterDB.CurrencyImage currencyImage = MasterDB.GetCurrencyImageById((int)this.paymentValue);
         UISprite sprite =Util.Find(panelGachaMarathon, "CoinIcon").GetComponent<UISprite>();
-        sprite.spriteName = current.image;
+        sprite.spriteName = currencyImage.image;
         panelGachaMarathon.SetActive(true);
         // The back key is sent to main.mainObj by method name, while the dialog's button calls
         // this instance's handler directly.

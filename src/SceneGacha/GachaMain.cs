@@ -44,7 +44,7 @@ public class GachaMain : MonoBehaviour
 
         GameObject tutorialObj= Util.FindActive("TutorialMain(Clone)",false);
         // Menu behaviour differs when an active tutorial object is present in the scene.
-        this.taskMenu = new TaskGachaMenu((tutorialObj != null));
+        this.taskMenu = new TaskGachaMenu(tutorialObj != null);
         this.taskMenu.SetRequestGacha(this.requestGacha);
         this.taskSwitcher.AddTask(this.taskMenu);
 

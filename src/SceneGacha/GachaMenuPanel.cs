@@ -21,7 +21,7 @@ namespace SceneGacha
 
         private GameObject gachaNormalBuyButtonBase;
         private GameObject gachaChallengeBuyButtonBase;
-        private GameObject gachaChallengeBuyNextnBase;
+        private GameObject gachaChallengeBuyNextBase;
         private GameObject gachaPremiumBuyButtonBase;
         private GameObject gachaMarathonBuyButtonBase;
 
@@ -56,9 +56,9 @@ namespace SceneGacha
             // already at that end; a value of 0 hides the left arrow and 1 hides the right one.
             if (gachaStandTabCount > 0)
             {
-                UIScrollBar scoller = Util.GetComponent<UIScrollBar>(Util.Find(GetPanelTab(), "Items"));
-                arrowL.SetActive(4 < gachaStandTabCount && 0 < scoller.scrollValue);
-                arrowR.SetActive(4 < gachaStandTabCount && scoller.scrollValue < 1 );
+                UIScrollBar scroller = Util.GetComponent<UIScrollBar>(Util.Find(GetPanelTab(), "Items"));
+                arrowL.SetActive(4 < gachaStandTabCount && 0 < scroller.scrollValue);
+                arrowR.SetActive(4 < gachaStandTabCount && scroller.scrollValue < 1 );
 
                 // Called every frame so a held arrow keeps scrolling until it is released or
                 // reaches an end.
@@ -67,12 +67,12 @@ namespace SceneGacha
 
             if (gachaBuyButtonCount > 0)
             {
-                UIScrollBar scoller = Util.GetComponent<UIScrollBar>(this.gameObject);
+                UIScrollBar scroller = Util.GetComponent<UIScrollBar>(this.gameObject);
 
                 // With two or fewer buy buttons both offset arrows stay hidden, whatever the
                 // scroll value.
-                offsetArrowUp.SetActive(2 < gachaBuyButtonCount && 0 < scoller.scrollValue);
-                offsetArrowDown.SetActive(2 < gachaBuyButtonCount && scoller.scrollValue < 1);
+                offsetArrowUp.SetActive(2 < gachaBuyButtonCount && 0 < scroller.scrollValue);
+                offsetArrowDown.SetActive(2 < gachaBuyButtonCount && scroller.scrollValue < 1);
             }
         }
 
@@ -288,7 +288,7 @@ namespace SceneGacha
             {
                 ret = GetGachaStandNowTabBase();
             }
-            else if (gachaStand.gachas[0].paymentValue == 3)
+            else if (gachaStand.gachas[0].paymentValue == ConstCurrency.Info.FriendPoint.MstId)
             {
                 ret = GetGachaStandNormalTabBase();
             }
@@ -344,11 +344,11 @@ namespace SceneGacha
         /// </summary>
         private GameObject GetGachaChallengeBuyButtonBase(int gachaChallengeStatus)
         {
-            if (gachaChallengeStatus == 0)
+            if (gachaChallengeStatus == (int)Gacha.GachaChallengeStatus.CHALLENGE_START)
             {
                gachaChallengeBuyButtonBase = Util.Find(gameObject, "item03_challenge");
             }
-            else if (gachaChallengeStatus == 1)
+            else if (gachaChallengeStatus == (int)Gacha.GachaChallengeStatus.CHALLENGE_END_IN)
             {
                 gachaChallengeBuyButtonBase = Util.Find(gameObject, "item04_challengeResult");
             }
@@ -362,11 +362,11 @@ namespace SceneGacha
 
         private GameObject GetGachaChallengeBuyNextBase()
         {
-            if (gachaChallengeBuyNextnBase == null)
+            if (gachaChallengeBuyNextBase == null)
             {
-                gachaChallengeBuyNextnBase = Util.Find(gameObject, "ChallengeNext");
+                gachaChallengeBuyNextBase = Util.Find(gameObject, "ChallengeNext");
             }
-            return gachaChallengeBuyNextnBase;
+            return gachaChallengeBuyNextBase;
         }
 
         /// <summary>
@@ -378,14 +378,14 @@ namespace SceneGacha
         {
             GameObject ret = null;
 
-            if (gacha.paymentType == 2)
+            if (gacha.paymentType == (int)SceneGachaMenu.UserGachaResponse.Gacha.PaymentType.CURRENCY)
             {
                 MasterDB.Currency currency = MasterDB.GetCurrencyById((int)gacha.paymentValue);
-                if (currency.currency_type == 8)
+                if (currency.currency_type == (int)ConstCurrency.CurrencyType.MARATHON_EMS)
                 {
                     ret = GetGachaMarathonBuyButtonBase(gacha);
                 }
-                else if ((int)gacha.paymentValue == 1 || (int)gacha.paymentValue == 4 || (int)gacha.paymentValue == 5 || (int)gacha.paymentValue == 6) 
+                else if ((int)gacha.paymentValue == ConstCurrency.Info.Gem.MstId || (int)gacha.paymentValue == ConstCurrency.Info.Point.MstId || (int)gacha.paymentValue == ConstCurrency.Info.PointValuable.MstId || (int)gacha.paymentValue == ConstCurrency.Info.TicketValuableRare.MstId) 
                 {
                     ret = GetGachaPremiumBuyButtonBase();    
                 }
@@ -395,7 +395,7 @@ namespace SceneGacha
                 }
               
             }
-            else if (gacha.paymentType == 4)
+            else if (gacha.paymentType == Gacha.PAYMENT_TYPE_CHALLENGE)
             {
                 ret = GetGachaChallengeBuyButtonBase(gacha.gachaChallengeStatus);
             }
@@ -413,7 +413,7 @@ namespace SceneGacha
             foreach (GachaStand gachaStand in gachaStands)
             {
                 GameObject baseObj = GetGachaStandTabBase(gachaStand);
-                GameObject copyGachaStandTab = Instantiate(baseObj) as GameObject;
+                GameObject copyGachaStandTab = Instantiate(baseObj);
 
                 copyGachaStandTab.transform.parent = baseObj.transform.parent;
                 copyGachaStandTab.transform.localPosition = baseObj.transform.localPosition;
@@ -447,7 +447,7 @@ namespace SceneGacha
                 }
 
                 GameObject baseObj = GetGachaBuyButtonBase(gacha);
-                GameObject copyGachaBuyButton = Instantiate(baseObj) as GameObject;
+                GameObject copyGachaBuyButton = Instantiate(baseObj);
 
                 copyGachaBuyButton.transform.parent = baseObj.transform.parent;
                 copyGachaBuyButton.transform.localPosition = baseObj.transform.localPosition;
@@ -457,7 +457,7 @@ namespace SceneGacha
                 GachaBuyButton gachaBuyButton = Util.AddComponentIfNotExist<GachaBuyButton>(copyGachaBuyButton);
                 copyGachaBuyButton.name = string.Format("{0:D4}", ++index);
 
-                if (gacha.paymentType == 4)
+                if (gacha.paymentType == Gacha.PAYMENT_TYPE_CHALLENGE)
                 {
                     gachaBuyButton.SetInfoChallenge(gacha);
                 }
@@ -497,53 +497,53 @@ namespace SceneGacha
                 Destroy(item);
             }
 
-            List<GameObject> stands = Util.GetAllChild(this.gameObject);
-            foreach (GameObject stand in stands)
+            List<GameObject> buttons = Util.GetAllChild(this.gameObject);
+            foreach (GameObject button in buttons)
             {
-                if (stand == GetGachaPremiumBuyButtonBase())
+                if (button == GetGachaPremiumBuyButtonBase())
                 {
                     continue;
                 }
-                if (stand == GetGachaNormalBuyButtonBase())
+                if (button == GetGachaNormalBuyButtonBase())
                 {
                     continue;
                 }
-                if (stand == GetGachaChallengeBuyButtonBase(0))
+                if (button == GetGachaChallengeBuyButtonBase(0))
                 {
                     continue;
                 }
-                if (stand == GetGachaChallengeBuyButtonBase(1))
+                if (button == GetGachaChallengeBuyButtonBase(1))
                 {
                     continue;
                 }
-                if (stand == GetGachaChallengeBuyButtonBase(2))
+                if (button == GetGachaChallengeBuyButtonBase(2))
                 {
                     continue;
                 }
-                if (stand == GetGachaChallengeBuyNextBase())
+                if (button == GetGachaChallengeBuyNextBase())
                 {
                     continue;
                 }
-                if (stand == GetGachaMarathonBuyButtonBase())
+                if (button == GetGachaMarathonBuyButtonBase())
                 {
                     continue;
                 }
 
-                Destroy(stand);
+                Destroy(button);
             }
         }
 
         public void SetActive(bool active)
         {
             this.gameObject.SetActive(active);
-            GetPanelTab().gameObject.SetActive(active);
-            GetPanelText().gameObject.SetActive(active);
+            GetPanelTab().SetActive(active);
+            GetPanelText().SetActive(active);
 
             // The banner panel is only ever hidden here; showing it again is left to the poster's
             // own coroutine.
             if (!active)
             {
-                GetPanelBanner().gameObject.SetActive(active);
+                GetPanelBanner().SetActive(active);
             }
         }
 

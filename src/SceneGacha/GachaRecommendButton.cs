@@ -20,7 +20,6 @@ namespace SceneGacha
         {
             this.gachaStandId = gachaStand.gachaStandId;
             main.SetLabelText("Label", MasterDB.GetMessageGachaByCode("RECOMMEND_BUTTON"), this.gameObject);
-            return;
         }
 
         public void OnButton()

@@ -120,25 +120,24 @@ namespace Sollavo.Game.Gacha
 
         private GachaStand SelectGachaStand(List<GachaStand> gachaStands)
         {
-            GachaStand slectGachaStand = null;
+            GachaStand selectedGachaStand = null;
             foreach (GachaStand gachaStand in gachaStands)
             {
                 if (!gachaStand.isSelect)
                 {
                     continue;
                 }
-                slectGachaStand = gachaStand;
+                selectedGachaStand = gachaStand;
                 break;
             }
 
-            return slectGachaStand;
+            return selectedGachaStand;
         }
 
         private string[] SelectGachaPosterNames(GachaStand gachaStand)
         {
-            string posters = gachaStand.bannerImage;
             // bannerImage is a comma-separated list, so "a,b" gives two posters.
-            return posters.Split(',');
+            return gachaStand.bannerImage.Split(',');
         }
 
         private void DestroyPosters()
@@ -155,11 +154,11 @@ namespace Sollavo.Game.Gacha
 
         private void DownloadPosters(GachaStand gachaStand)
         {
-            string[] posters = SelectGachaPosterNames(gachaStand);
+            string[] posterNames = SelectGachaPosterNames(gachaStand);
             int index = 0;
-            foreach (string poster in posters)
+            foreach (string posterName in posterNames)
             {
-                WebUtil.StartCorutine(CoDownloadPoster(gachaStand.gachaStandId, poster, index++));
+                WebUtil.StartCorutine(CoDownloadPoster(gachaStand.gachaStandId, posterName, index++));
             }
             WebUtil.StartCorutine(CoSetPosters(gachaStand));
         }
@@ -188,30 +187,29 @@ namespace Sollavo.Game.Gacha
             }
             if (_Posters != null)
             {
-                Texture2D texture = www.texture;
-                _Posters[gachaStandId].Add(texture);
+                _Posters[gachaStandId].Add(www.texture);
             }
             yield break;
         }
 
         private bool IsDownloading(GachaStand gachaStand)
         {
-            int num = SelectGachaPosterNames(gachaStand).Length;
+            int posterCount = SelectGachaPosterNames(gachaStand).Length;
             if (_Posters == null)
             {
                 return true;
             }
             // Finished only when every listed name has a texture; after ClearPosters this stays
             // true.
-            return _Posters[gachaStand.gachaStandId].Count != num;
+            return _Posters[gachaStand.gachaStandId].Count != posterCount;
         }
 
-        private void SetPoster(int num, Texture2D texture)
+        private void SetPoster(int bannerNumber, Texture2D texture)
         {
             GameObject baseObject = Util.Find(this.gameObject, "offset/base");
 
-            GameObject copyObject = Instantiate(baseObject) as GameObject;
-            copyObject.name = string.Format("banner:{0:D4}", num);
+            GameObject copyObject = Instantiate(baseObject);
+            copyObject.name = string.Format("banner:{0:D4}", bannerNumber);
 
             copyObject.transform.parent = baseObject.transform.parent;
 
